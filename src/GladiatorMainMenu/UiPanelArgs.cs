@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using DZ_RPG_Engine;
+using UnityEngine;
+
+namespace GladiatorMainMenu {
+    /// <summary>
+    /// One argument object serves every panel kind; each panel reads only the fields it needs.
+    /// </summary>
+    public class UiPanelArgs {
+        public List<SpecialRewardType> specialRewardTypes;
+        public RPGGameObject selectedItem;
+    }
+}
