@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using AppNotification;
+using static AppNotification.NotificationTexts;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

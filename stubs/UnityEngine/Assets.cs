@@ -126,12 +126,41 @@ namespace UnityEngine
 		}
 
 		// Unity's rules: public fields and [SerializeField] private fields of [Serializable] types;
-		// no properties, no dictionaries, no references to engine objects.
+		// no properties, no dictionaries. A reference to an engine object is written as its name and
+		// read back as a blank sprite of that name, or as what Resources.Load gives for that path.
 		internal static bool IsSerializedField(FieldInfo f)
 		{
 			return !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute))
 				&& (f.IsPublic || f.IsDefined(typeof(SerializeField)))
 				&& !typeof(Delegate).IsAssignableFrom(f.FieldType);
+		}
+
+		private sealed class ObjectConverter : JsonConverter
+		{
+			public override bool CanConvert(Type objectType)
+			{
+				return typeof(Object).IsAssignableFrom(objectType);
+			}
+
+			public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+			{
+				if (reader.TokenType != JsonToken.String)
+				{
+					reader.Skip();
+					return null;
+				}
+				var name = (string)reader.Value;
+				return objectType == typeof(Sprite) ? new Sprite { name = name } : Resources.Load(name, objectType);
+			}
+
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+			{
+				var o = value as Object;
+				if (o == null)
+					writer.WriteNull();
+				else
+					writer.WriteValue(o.name);
+			}
 		}
 
 		private sealed class UnityContractResolver : DefaultContractResolver
@@ -151,6 +180,12 @@ namespace UnityEngine
 				var p = base.CreateProperty(member, memberSerialization);
 				p.Readable = true;
 				p.Writable = true;
+				var type = ((FieldInfo)member).FieldType;
+				if (typeof(Object).IsAssignableFrom(type))
+					p.Converter = new ObjectConverter();
+				else if ((type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
+					|| (type.IsGenericType && typeof(Object).IsAssignableFrom(type.GetGenericArguments()[0])))
+					p.ItemConverter = new ObjectConverter();
 				return p;
 			}
 
@@ -166,7 +201,9 @@ namespace UnityEngine
 			{
 				if (t.IsPrimitive || t.IsEnum || t == typeof(string))
 					return true;
-				if (typeof(Object).IsAssignableFrom(t) || typeof(IDictionary).IsAssignableFrom(t))
+				if (typeof(Object).IsAssignableFrom(t))
+					return true;
+				if (typeof(IDictionary).IsAssignableFrom(t))
 					return false;
 				if (t.IsArray)
 					return Serializable(t.GetElementType());

@@ -257,6 +257,13 @@ namespace UnityEngine
 			}
 		}
 
+		internal static void Broadcast(string message, object arg)
+		{
+			foreach (var b in LiveBehaviours())
+				if (b.live)
+					SendMessage(b, message, arg);
+		}
+
 		private static void ForEachLive(string message)
 		{
 			foreach (var b in LiveBehaviours())

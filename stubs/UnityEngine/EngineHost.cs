@@ -79,6 +79,17 @@ namespace UnityEngine
 				: NetworkReachability.NotReachable;
 		}
 
+		// The app going to the background (true) or coming back (false): OnApplicationPause.
+		public static void SetPaused(bool paused)
+		{
+			Engine.Broadcast("OnApplicationPause", paused);
+		}
+
+		public static void SetFocus(bool focused)
+		{
+			Engine.Broadcast("OnApplicationFocus", focused);
+		}
+
 		// A prefab is an asset: it and its children get no lifecycle messages until instantiated.
 		public static GameObject CreatePrefab(string name)
 		{

@@ -1,0 +1,37 @@
+using System;
+using UnityEngine;
+using XLocalize;
+using Xunit;
+
+public class ReminderTests : GameTest
+{
+	[Fact]
+	public void AReminderCanBeSetReadAndCancelled()
+	{
+		NotifyController.SetNotificationStatic(NotificationType.starterPackInApp, 3600);
+		var reminder = NotifyController.GetNotificationStatic(NotificationType.starterPackInApp);
+		Assert.InRange((reminder.DateTimeNotification - DateTime.Now).TotalSeconds, 3590, 3600);
+
+		NotifyController.CancelNotificationStatic(NotificationType.starterPackInApp);
+		Assert.Null(NotifyController.GetNotificationStatic(NotificationType.starterPackInApp));
+	}
+
+	[Fact]
+	public void PausingSchedulesTheReminderWithALocalisedTextAndTheNextStartTakesItBack()
+	{
+		NotifyController.SetNotificationStatic(NotificationType.starterPackInApp, 3600);
+		EngineHost.RunFrame();
+
+		EngineHost.SetPaused(true);
+
+		var sent = Assert.Single(LocalNotification.Scheduled);
+		Assert.Equal((int)NotificationType.starterPackInApp, sent.Id);
+		Assert.Equal(XLocalization.Get("notify@starterPack@title"), sent.Title);
+		Assert.StartsWith("Your gold", sent.Title);
+		Assert.InRange(sent.Delay.TotalSeconds, 3590, 3600);
+
+		Restart();
+		Assert.NotNull(NotifyController.GetNotificationStatic(NotificationType.starterPackInApp));
+		Assert.Contains((int)NotificationType.starterPackInApp, LocalNotification.Cancelled);
+	}
+}
