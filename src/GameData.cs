@@ -34,7 +34,7 @@ public class GameData
 	/// The version suffix in the file name sets which save is read; changing it starts every player
 	/// from scratch.
 	/// </summary>
-	private const string _saveFileName = "gladiatorSaveFile_ver03.bin";
+	internal const string _saveFileName = "gladiatorSaveFile_ver03.bin";
 
 	private static GameData _instance;
 

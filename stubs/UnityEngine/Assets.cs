@@ -49,6 +49,33 @@ namespace UnityEngine
 			return Load(path, typeof(Object));
 		}
 
+		// Every asset in the folder: each JSON file holds one asset or an array of them, and an
+		// asset's "m_Script" names its type (T when absent). Files are read in name order.
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			var folder = Path.Combine(AppContext.BaseDirectory, "Resources", path.Replace('\\', '/'));
+			var assets = new System.Collections.Generic.List<T>();
+			if (!Directory.Exists(folder))
+				return assets.ToArray();
+			var types = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+				.Where(t => typeof(T).IsAssignableFrom(t)).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
+			foreach (var file in Directory.GetFiles(folder, "*.json", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+			{
+				var token = Newtonsoft.Json.Linq.JToken.Parse(File.ReadAllText(file));
+				var items = token is Newtonsoft.Json.Linq.JArray array ? array.ToList() : new System.Collections.Generic.List<Newtonsoft.Json.Linq.JToken> { token };
+				foreach (var item in items)
+				{
+					var script = (string)item["m_Script"];
+					var type = script == null ? typeof(T) : types[script];
+					var asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
+					JsonUtility.FromJsonOverwrite(item.ToString(), asset);
+					asset.name = (string)item["m_Name"] ?? Path.GetFileNameWithoutExtension(file);
+					assets.Add((T)asset);
+				}
+			}
+			return assets.ToArray();
+		}
+
 		public static Object Load(string path, Type type)
 		{
 			path = path.Replace('\\', '/');
