@@ -1,45 +1,31 @@
 // The start: plays the engine's part for the game's first scene. It builds the loading scene's
-// objects, runs frames and prints what the player sees.
+// objects, runs frames until the game moves on to the main menu, builds the main menu's objects
+// when it loads, clicks the profile button and prints what the player sees.
 using System;
 using UnityEngine;
-using UnityEngine.Audio;
+using UnityEngine.SceneManagement;
 
 public static class Program
 {
 	public static void Main()
 	{
-		BuildLoadingScene();
+		MainMenuScene menu = null;
+		SceneManager.sceneLoaded += (scene, mode) =>
+		{
+			if (scene.name == MainMenuScene.Name)
+				menu = MainMenuScene.Build();
+		};
+		LoadingScene.Build();
+		EngineHost.RunUntil(() => menu != null);
+		EngineHost.RunSeconds(3f);
+
+		EngineHost.Click(menu.Button("ProfileButton"));
 		EngineHost.RunSeconds(1f);
 
-		float music;
-		Music.audioMixer.GetFloat("musicVolume", out music);
-		Console.WriteLine("Quality level: " + QualitySettings.names[QualitySettings.GetQualityLevel()]);
-		Console.WriteLine("Music volume: " + music + " dB");
-		Console.WriteLine("Country check: " + _country);
-	}
-
-	private static readonly AudioMixerGroup Music = new AudioMixerGroup();
-	private static string _country = "pending";
-
-	private static void BuildLoadingScene()
-	{
-		var root = new GameObject("Loading");
-		root.SetActive(false);
-		root.AddComponent<QualityAutoSetter>();
-		var audio = root.AddComponent<AudioSetterOnStart>();
-		Set(audio, "_musicMixer", Music);
-		Set(audio, "_effectMixer", new AudioMixerGroup());
-		var geo = root.AddComponent<GeoCountry>();
-		geo.OnCountryApproved += () => _country = "approved";
-		geo.OnGDPRCountryDetected += () => _country = "GDPR country";
-		geo.OnFailedDetectCountry += () => _country = "failed (offline)";
-		root.SetActive(true);
-	}
-
-	// Sets a serialized field as the scene file would.
-	private static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
-			.SetValue(target, value);
+		Console.WriteLine("Window: " + menu.Title.text);
+		Console.WriteLine("Gold: " + menu.Gold.text);
+		Console.WriteLine("Glory: " + menu.Glory.text);
+		Console.WriteLine("Name: " + MainMenuScene.FindIn<UnityEngine.UI.Text>(menu.ActiveWindow, "DisplayName").text);
+		Console.WriteLine("Quality: " + QualitySettings.names[QualitySettings.GetQualityLevel()]);
 	}
 }

@@ -13,7 +13,7 @@ public class CurrentGloryShower : MonoBehaviour {
     private void OnEnable(){
         txt = GetComponent<Text>();
         txt.text = _currentGold.ToString();
-        _targetGold = Game.Framework.Systems.PlayerDataManager.GetCurrentAccount().StoryProgress;
+        _targetGold = Game.Framework.Systems.PlayerDataManager.GetCurrentArenaProgressProperty().CountPoint;
         GameData.OnArenaGloryChanged += SetGold;
     }
 

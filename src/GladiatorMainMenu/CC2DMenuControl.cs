@@ -1,6 +1,7 @@
+using PeldaTia;
 using UnityEngine;
 
-namespace GladiatorMainMenu {
+namespace UiManager {
     public class UiManageablePanel : MonoBehaviour {
         [SerializeField]
         private UiManageablePanelType panelType;
@@ -21,18 +22,5 @@ namespace GladiatorMainMenu {
         {
 
         }
-    }
-
-    /// <summary>
-    /// Unknown is first, so an unset serialized value reads as Unknown.
-    /// </summary>
-    public enum UiManageablePanelType {
-        Unknown,
-        Arena,
-        MainMenu,
-        SpecialInAppsWindow,
-        StoryPanel,
-        ProfileWindow,
-        StoreWindow
     }
 }

@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using DZ_RPG_Engine;
+using GladiatorMainMenu;
 using UnityEngine;
 
-namespace GladiatorMainMenu {
+namespace UiManager {
     /// <summary>
     /// One argument object serves every panel kind; each panel reads only the fields it needs.
     /// </summary>

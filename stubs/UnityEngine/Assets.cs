@@ -87,6 +87,8 @@ namespace UnityEngine
 			}
 			if (type == typeof(Sprite))
 				return new Sprite { name = Path.GetFileName(path) };
+			if (type == typeof(AudioClip))
+				return new AudioClip { name = Path.GetFileName(path) };
 			if (typeof(ScriptableObject).IsAssignableFrom(type))
 			{
 				var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");

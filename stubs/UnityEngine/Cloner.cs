@@ -156,7 +156,9 @@ namespace UnityEngine
 			}
 			if (type.IsDefined(typeof(SerializableAttribute), false))
 			{
-				var copy = Activator.CreateInstance(type, true);
+				var copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(type, true)
+					: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				CopyFields(value, copy, map);
 				return copy;
 			}

@@ -268,6 +268,7 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip clip)
 		{
+			this.clip = clip;
 		}
 	}
 

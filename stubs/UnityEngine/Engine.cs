@@ -193,8 +193,9 @@ namespace UnityEngine
 			Time.Advance(dt);
 
 			StartPending();
-			if (Time.timeScale > 0)
+			while (Time.TakeFixedStep())
 				ForEachLive("FixedUpdate");
+			Time.EndFixedSteps();
 			StartPending();
 			ForEachLive("Update");
 			RunInvokes();

@@ -20,6 +20,8 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		internal static float levelLoadTime;
+		private static float _fixedAccumulator;
+		private static float _frameDeltaTime;
 
 		internal static void Advance(float dt)
 		{
@@ -29,11 +31,29 @@ namespace UnityEngine
 			unscaledTime += dt;
 			realtimeSinceStartup += dt;
 			time += deltaTime;
+			_fixedAccumulator += deltaTime;
+			_frameDeltaTime = deltaTime;
+		}
+
+		// FixedUpdate runs once per fixedDeltaTime of scaled time, so a frame may hold none or several;
+		// inside it deltaTime is fixedDeltaTime, as in Unity.
+		internal static bool TakeFixedStep()
+		{
+			if (_fixedAccumulator < fixedDeltaTime)
+				return false;
+			_fixedAccumulator -= fixedDeltaTime;
+			deltaTime = fixedDeltaTime;
+			return true;
+		}
+
+		internal static void EndFixedSteps()
+		{
+			deltaTime = _frameDeltaTime;
 		}
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = 0;
+			time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = _fixedAccumulator = 0;
 			frameCount = 0;
 			timeScale = 1f;
 		}

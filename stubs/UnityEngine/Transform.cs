@@ -280,6 +280,13 @@ namespace UnityEngine
 				rotation = q * rotation;
 		}
 
+		public void RotateAround(Vector3 point, Vector3 axis, float angle)
+		{
+			var q = Quaternion.AngleAxis(angle, axis);
+			position = point + q * (position - point);
+			rotation = q * rotation;
+		}
+
 		public void LookAt(Transform target)
 		{
 			LookAt(target.position);
