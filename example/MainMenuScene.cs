@@ -20,6 +20,7 @@ public class MainMenuScene
 	public GameObject BackButton;
 	public GameObject MenuButton;
 	public GameObject SettingsButton;
+	public GameObject Admin;
 	public RectTransform HomeWindow;
 	public RectTransform ProfileWindow;
 	public RectTransform SettingsWindow;
@@ -53,6 +54,12 @@ public class MainMenuScene
 		Ui.Set(audio, "_musicMixer", scene.Music);
 		Ui.Set(audio, "_effectMixer", scene.Effects);
 		root.AddComponent<QualityAutoSetter>();
+		root.AddComponent<NewVersionGame>();
+		var remote = root.AddComponent<RemoteCatcher>();
+		Ui.Set(remote, "mainPanel", scene.HomeWindow);
+		Ui.Set(remote, "arenaPanel", scene.ArenaWindow);
+		Ui.Set(remote, "tournamentPanel", scene.TournamentWindow);
+		Ui.Set(remote, "achievementPanel", scene.ProfileWindow);
 
 		var header = Ui.Node("Header", root.transform);
 		scene.Title = Ui.Text(header.transform, "Title");
@@ -80,6 +87,11 @@ public class MainMenuScene
 			Tuple.Create(UiManageablePanelType.ProfileWindow, scene.ProfileWindow.gameObject),
 			Tuple.Create(UiManageablePanelType.SpecialInAppsWindow, scene.SpecialOffersWindow.gameObject)));
 
+		var admin = scene.Admin = Ui.Node("Admin", root.transform);
+		admin.AddComponent<ShowForAdmin>();
+		Ui.Set(Ui.Button(admin.transform, "AddGold").gameObject.AddComponent<GladiatorGlory.Admin.GoldChange>(), "deltaValue", 10000);
+		Ui.Set(Ui.Button(admin.transform, "NextFight").gameObject.AddComponent<GladiatorGlory.Admin.StoryChange>(), "deltaStory", 1);
+		Ui.Set(Ui.Text(admin.transform, "PushToken").gameObject.AddComponent<GladiatorGlory.Admin.ShowFirebaseToken>(), "remoteCatcher", remote);
 		root.SetActive(true);
 		return scene;
 	}
@@ -148,6 +160,9 @@ public class MainMenuScene
 		setting.EffectsToggle.gameObject.AddComponent<Image>();
 		var quality = Ui.Add<QualityDropdown>(settings.transform, "Quality");
 		quality.gameObject.AddComponent<Dropdown>().onValueChanged.AddListener(quality.ChangeValue);
+		var withdraw = settings.AddComponent<GdprWithdraw>();
+		Ui.Button(settings.transform, "Withdraw", "Withdraw consent").onClick.AddListener(withdraw.Withdraw);
+		withdraw.HideIfNotGdpr = new[] { settings.transform.Find("Withdraw").gameObject };
 		ShowHeader(settings);
 		SettingsWindow = settings.GetComponent<RectTransform>();
 

@@ -9,14 +9,22 @@ public static class Program
 {
 	public static void Main()
 	{
+		// The country lookup's web request goes to this machine, where nothing answers.
+		System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:9");
 		MainMenuScene menu = null;
 		SceneManager.sceneLoaded += (scene, mode) =>
 		{
 			if (scene.name == MainMenuScene.Name)
 				menu = MainMenuScene.Build();
 		};
-		LoadingScene.Build();
-		EngineHost.RunUntil(() => menu != null);
+		var loading = LoadingScene.Build();
+		EngineHost.RunUntil(() => menu != null || loading.DialogShown);
+		if (menu == null)
+		{
+			Console.WriteLine("GDPR: the consent dialog shows; accepting it.");
+			EngineHost.Click(loading.Accept);
+			EngineHost.RunUntil(() => menu != null);
+		}
 		EngineHost.RunSeconds(3f);
 
 		EngineHost.Click(menu.Button("ProfileButton"));

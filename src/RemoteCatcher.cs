@@ -42,7 +42,7 @@ public class RemoteCatcher : MonoBehaviour
 
     public string LastPushToken
     {
-        private get
+        get
         {
             return PlayerPrefs.GetString(RemoteCatcher.lastPushTokenKey, string.Empty);
         }

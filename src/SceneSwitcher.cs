@@ -1,9 +1,22 @@
 /// <summary>
-/// Switches between the game's scenes. GdprReady is set once the player's consent is settled.
+/// Switches between the game's scenes. GdprReady is set once the player's consent is settled;
+/// that is when the game leaves its first scene for the main menu.
 /// </summary>
 public static class SceneSwitcher
 {
-	public static bool GdprReady { get; set; }
+	private static bool _gdprReady;
+
+	public static bool GdprReady
+	{
+		get { return _gdprReady; }
+		set
+		{
+			var first = value && !_gdprReady;
+			_gdprReady = value;
+			if (first)
+				SwitchScene(Scene.MainMenu);
+		}
+	}
 
 	public static void SwitchScene(Scene scene)
 	{

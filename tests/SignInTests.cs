@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using Game.Framework.Systems;
+using PeldaTia.Framework.Data.Models.Items;
+using PlayFab;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SignInTests : GameTest
+{
+	private static string Me
+	{
+		get { return PlayFabStandIn.FindByDeviceId(SystemInfo.deviceUniqueIdentifier); }
+	}
+
+	private static void SignIn()
+	{
+		LoadingScene.Build();
+		Assert.True(EngineHost.RunUntil(() => PlayerDataManager.IsDataLoaded, 300));
+	}
+
+	[Fact]
+	public void ANewDeviceGetsAnAccountAndAGladiatorName()
+	{
+		SignIn();
+		EngineHost.RunFrames(5);
+
+		Assert.Equal(Me, CloudSaver.PlayFabId);
+		Assert.StartsWith("Gladiator#", PlayFabStandIn.GetDisplayName(Me));
+		Assert.Equal(PlayFabStandIn.GetDisplayName(Me), CloudSaver.DisplayName);
+	}
+
+	[Fact]
+	public void ABannedAccountIsMarked()
+	{
+		PlayFabStandIn.Ban(PlayFabStandIn.CreateAccount(SystemInfo.deviceUniqueIdentifier));
+
+		LoadingScene.Build();
+		EngineHost.RunFrames(10);
+
+		Assert.True(BannedUserManager.IsBannedUser);
+	}
+
+	[Fact]
+	public void ALoginThatNeverAnswersTimesOutAfterTenSeconds()
+	{
+		PlayFabStandIn.Unresponsive = true;
+		LoadingScene.Build();
+
+		EngineHost.RunSeconds(9.5f);
+		Assert.DoesNotContain(EngineHost.Errors, e => e.Contains("timed out"));
+		EngineHost.RunSeconds(1f);
+		Assert.Contains(EngineHost.Errors, e => e.Contains("timed out"));
+	}
+
+	[Fact]
+	public void TheServerClockIsTakenAndRunsTheTimers()
+	{
+		var serverNow = new DateTime(2026, 6, 1, 8, 0, 0, DateTimeKind.Utc);
+		PlayFabStandIn.Clock = () => serverNow;
+		SignIn();
+		Assert.InRange((PlayerDataManager.ServerTime - serverNow).TotalSeconds, 0, 1);
+
+		PlayerDataManager.AddBooster((PeldaTia.Framework.Data.Profiles.Items.BoosterProfile)PeldaTia.Framework.Data.Profiles.EntityProfilesDb.GetProfile(2000), PeldaTia.RewardSource.Astrology);
+		serverNow = serverNow.AddDays(2);
+		EngineHost.RunSeconds(12f);
+
+		Assert.Empty(PlayerDataManager.GetCurrentAccount().Boosters);
+	}
+
+	[Fact]
+	public void TheTournamentRivalsAreLoadedFromTheLeaderboard()
+	{
+		var board = PlayerDataManager.GetProfileTournament().TournamentSettingsModel.LeaderBoardName;
+		for (var i = 0; i < 5; i++)
+		{
+			var rival = PlayFabStandIn.CreateAccount("rival-" + i, "Rival " + i);
+			PlayFabStandIn.SetStatistic(rival, board, 10 + i);
+			PlayFabStandIn.SetUserData(rival, GameDataCloudSaverAdapter.AccountKey, PlayerDataManager.CompressString(JsonUtility.ToJson(new AccountModel())), PlayFab.ClientModels.UserDataPermission.Public);
+		}
+		PlayFabStandIn.SetStatistic(PlayFabStandIn.CreateAccount(SystemInfo.deviceUniqueIdentifier), board, 12);
+
+		SignIn();
+		EngineHost.RunFrames(10);
+
+		var rivals = new System.Collections.Generic.List<TournamentProgress>();
+		PlayerDataManager.GetCurrentTournamentEnemy(r => rivals = r);
+		Assert.Equal(Enumerable.Range(0, 5).Select(i => "Rival " + i).OrderBy(n => n), rivals.Select(r => r.DisplayName).OrderBy(n => n));
+		Assert.All(rivals, r => Assert.Equal(5001, r.CharacterProfile.Id));
+	}
+}
