@@ -1,6 +1,7 @@
 // Host side: the MainMenu scene and its window prefabs, as the engine would load them.
 using System;
 using System.Collections;
+using System.Linq;
 using GladiatorMainMenu;
 using PeldaTia;
 using UiManager;
@@ -8,7 +9,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.UI;
 
-public class MainMenuScene
+public partial class MainMenuScene
 {
 	public const string Name = "MainMenu";
 
@@ -44,6 +45,7 @@ public class MainMenuScene
 	public static MainMenuScene Build()
 	{
 		var scene = new MainMenuScene();
+		RegisterModels();
 		scene.BuildWindows();
 
 		var root = scene.Root = Ui.Node(Name);
@@ -85,8 +87,12 @@ public class MainMenuScene
 		Ui.Set(manager, "storage", Storage(
 			Tuple.Create(UiManageablePanelType.MainMenu, scene.HomeWindow.gameObject),
 			Tuple.Create(UiManageablePanelType.ProfileWindow, scene.ProfileWindow.gameObject),
-			Tuple.Create(UiManageablePanelType.SpecialInAppsWindow, scene.SpecialOffersWindow.gameObject)));
+			Tuple.Create(UiManageablePanelType.SpecialInAppsWindow, scene.SpecialOffersWindow.gameObject),
+			Tuple.Create(UiManageablePanelType.StoreWindow, scene.ShopWindow.gameObject)));
 
+		scene.BuildScenery(root.transform);
+		Ui.Set(Ui.Node("FirstOpenOffer", root.transform).AddComponent<FirstOpenGoldPanel>(), "specPackPrefub", scene.SpecialOffersWindow.gameObject);
+		scene.BuildSpecialPackOffers(root.transform);
 		var admin = scene.Admin = Ui.Node("Admin", root.transform);
 		admin.AddComponent<ShowForAdmin>();
 		Ui.Set(Ui.Button(admin.transform, "AddGold").gameObject.AddComponent<GladiatorGlory.Admin.GoldChange>(), "deltaValue", 10000);
@@ -143,9 +149,17 @@ public class MainMenuScene
 		Ui.Set(special, "nonStarterPackText", Ui.Text(offers.transform, "SpecialHeading"));
 		var elements = Ui.Get<IList>(special, "elements");
 		var touple = elements.GetType().GetGenericArguments()[0];
-		foreach (SpecialRewardType type in Enum.GetValues(typeof(SpecialRewardType)))
-			elements.Add(Activator.CreateInstance(touple, type, Ui.Node(type.ToString(), offers.transform).transform));
+		var products = StarterPacks.Concat(SpecialPacks).ToArray();
+		var types = (SpecialRewardType[])Enum.GetValues(typeof(SpecialRewardType));
+		for (var i = 0; i < types.Length; i++)
+		{
+			var element = Ui.Node(types[i].ToString(), offers.transform).transform;
+			Product(element, products[i]);
+			elements.Add(Activator.CreateInstance(touple, types[i], element));
+		}
+		offers.AddComponent<InAppsManager>();
 		SpecialOffersWindow = offers.GetComponent<RectTransform>();
+		BuildStoreWindows();
 		TournamentWindow = Ui.Prefab("SelectTournamentWindow").GetComponent<RectTransform>();
 
 		var settings = Ui.Prefab("SettingsWindow");
@@ -196,6 +210,7 @@ public class MainMenuScene
 		Lock<LockModeButtonToArena>(home.transform, "ArenaButton", ArenaWindow);
 		Lock<LockModeButtonToBattleRoyale>(home.transform, "TournamentButton", TournamentWindow);
 		Ui.Text(home.transform, "Version").gameObject.AddComponent<AppVersionShower>();
+		BuildHomeStoreButtons(home.transform);
 		ShowHeader(home, HeaderElementType.Gold, HeaderElementType.Glory);
 		HomeWindow = home.GetComponent<RectTransform>();
 	}

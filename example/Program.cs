@@ -26,6 +26,9 @@ public static class Program
 			EngineHost.RunUntil(() => menu != null);
 		}
 		EngineHost.RunSeconds(3f);
+		Console.WriteLine("Opening window: " + menu.Title.text);
+		EngineHost.Click(menu.MenuButton);
+		EngineHost.RunFrame();
 
 		EngineHost.Click(menu.Button("ProfileButton"));
 		EngineHost.RunSeconds(1f);

@@ -10,13 +10,6 @@ using Xunit;
 
 public class MainMenuTests : GameTest
 {
-	private static MainMenuScene Menu()
-	{
-		var menu = MainMenuScene.Build();
-		EngineHost.RunFrame();
-		return menu;
-	}
-
 	private static bool Shown(MainMenuScene menu, HeaderElementType type)
 	{
 		return menu.Root.GetComponentsInChildren<HeaderElement>(true).First(e => e.Type == type).gameObject.activeSelf;

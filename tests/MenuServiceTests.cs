@@ -17,7 +17,7 @@ public class MenuServiceTests : GameTest
 	{
 		LoadingScene.Build();
 		Assert.True(EngineHost.RunUntil(() => PlayerDataManager.IsDataLoaded, 300));
-		var menu = MainMenuScene.Build();
+		var menu = Menu();
 		EngineHost.RunSeconds(1f);
 		return menu;
 	}

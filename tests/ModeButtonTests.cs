@@ -23,8 +23,7 @@ public class ModeButtonTests : GameTest
 	[Fact]
 	public void OfflineTheModeButtonsAskForTheInternet()
 	{
-		var menu = MainMenuScene.Build();
-		EngineHost.RunFrame();
+		var menu = Menu();
 		EngineHost.SetInternet(false);
 
 		EngineHost.Click(menu.Button("ArenaButton"));
@@ -42,8 +41,7 @@ public class ModeButtonTests : GameTest
 			{ EventsSchedule.TournamentsKey, "{\"Tournaments\":[{\"TournamentId\":4000,\"StartTime\":" + At(-1) + ",\"EndTime\":" + At(23) + "}]}" },
 			{ EventsSchedule.ArenaKey, "{\"ArenaId\":4500,\"StartTime\":" + At(26.5) + ",\"EndTime\":" + At(100) + "}" }
 		});
-		var menu = MainMenuScene.Build();
-		EngineHost.RunFrame();
+		var menu = Menu();
 
 		EngineHost.Click(menu.Button("ArenaButton"));
 		Assert.Equal("The arena opens in 1d 2h 30m", DialogText());

@@ -19,8 +19,7 @@ public class SettingsTests : GameTest
 		var camera = Build<Camera>("Camera");
 		var offseter = camera.gameObject.AddComponent<CameraAutoOffseter>();
 		var turner = camera.gameObject.AddComponent<CameraTurner>();
-		var menu = MainMenuScene.Build();
-		EngineHost.RunFrame();
+		var menu = Menu();
 		var settings = OpenSettings(menu);
 		var steep = offseter.Offset;
 
@@ -36,8 +35,7 @@ public class SettingsTests : GameTest
 	[Fact]
 	public void MutingIsSavedAppliedToTheMixerAndRestoredOnTheNextStart()
 	{
-		var menu = MainMenuScene.Build();
-		EngineHost.RunFrame();
+		var menu = Menu();
 		var settings = OpenSettings(menu);
 
 		settings.MusicToggle.isOn = true;
@@ -49,8 +47,7 @@ public class SettingsTests : GameTest
 		Assert.False(settings.MusicToggle.GetComponent<Image>().enabled);
 
 		Restart();
-		menu = MainMenuScene.Build();
-		EngineHost.RunFrame();
+		menu = Menu();
 		menu.Music.audioMixer.GetFloat("musicVolume", out volume);
 		Assert.Equal(-80f, volume);
 		menu.Effects.audioMixer.GetFloat("effectVolume", out volume);
@@ -60,8 +57,7 @@ public class SettingsTests : GameTest
 	[Fact]
 	public void TheQualityListIsLocalisedAndAChosenLevelIsSavedAndApplied()
 	{
-		var menu = MainMenuScene.Build();
-		EngineHost.RunFrame();
+		var menu = Menu();
 		var dropdown = OpenSettings(menu).GetComponentInChildren<Dropdown>();
 		EngineHost.RunFrame();
 		Assert.Equal(new[] { "Low", "Medium", "High", "Ultra" }, dropdown.options.Select(o => o.text));

@@ -9,6 +9,7 @@ public class StartTests : GameTest
 
 	private LoadingScene Start()
 	{
+		FirstOpenGoldPanel.Shows = 1;
 		SceneManager.sceneLoaded += (scene, mode) =>
 		{
 			if (scene.name == MainMenuScene.Name)

@@ -149,7 +149,7 @@ namespace GladiatorMainMenu
         {
             // Purchase order: record the skin as available, save, then take the currency.
             // Character skins are unlimited; armour and shield skins are single-use.
-            if (selectedSkinItemView == null && selectedSkinItemView.IsAvailable())
+            if (selectedSkinItemView == null || selectedSkinItemView.IsAvailable())
             {
                 return;
             }

@@ -113,6 +113,9 @@ namespace UnityEngine
 				{
 					var targetEvent = (UnityEventBase)f.GetValue(target);
 					if (targetEvent != null)
+						foreach (var call in ev.persistent)
+							targetEvent.persistent.Add(Tuple.Create((Object)(map.TryGetValue(call.Item1, out var t) ? t : call.Item1), call.Item2, call.Item3));
+					if (targetEvent != null)
 						foreach (var call in ev.Calls)
 							if (call.Target is Object o && map.TryGetValue(o, out var clonedTarget))
 								targetEvent.Calls.Add(Delegate.CreateDelegate(call.GetType(), clonedTarget, call.Method));

@@ -103,6 +103,14 @@ namespace UnityEngine
 			prefabs[resourcesPath.Replace('\\', '/')] = prefab;
 		}
 
+		// Inspector wiring: the event calls the target's method with fixed arguments.
+		public static void Wire(Events.UnityEventBase unityEvent, Object target, string method, params object[] arguments)
+		{
+			var info = target.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public)
+				.First(m => m.Name == method && m.GetParameters().Length == arguments.Length);
+			unityEvent.persistent.Add(Tuple.Create(target, info, arguments));
+		}
+
 		// A click: the button's onClick when it is interactable, then the pointer handlers.
 		public static void Click(GameObject target)
 		{

@@ -13,11 +13,20 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-	// Listeners run in the order added. On Instantiate a clone keeps the listeners whose target is
-	// an engine object of the cloned hierarchy (inspector wiring); others stay with the original.
+	// Listeners run in the order added, after the persistent calls (the inspector's wiring, added
+	// by EngineHost.Wire). On Instantiate a clone keeps the persistent calls and the listeners whose
+	// target is an object of the cloned hierarchy, pointed at the clones.
 	public abstract class UnityEventBase
 	{
 		internal abstract List<Delegate> Calls { get; }
+		internal readonly List<Tuple<Object, System.Reflection.MethodInfo, object[]>> persistent = new List<Tuple<Object, System.Reflection.MethodInfo, object[]>>();
+
+		protected void InvokePersistent()
+		{
+			foreach (var call in persistent.ToList())
+				if (call.Item1 != null)
+					call.Item2.Invoke(call.Item1, call.Item3);
+		}
 
 		public int GetPersistentEventCount()
 		{
@@ -41,6 +50,7 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
+			InvokePersistent();
 			foreach (UnityAction call in _calls.ToList())
 				call();
 		}
@@ -57,8 +67,26 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0)
 		{
+			InvokePersistent();
 			foreach (UnityAction<T0> call in _calls.ToList())
 				call(arg0);
+		}
+	}
+
+	[Serializable]
+	public class UnityEvent<T0, T1> : UnityEventBase
+	{
+		private readonly List<Delegate> _calls = new List<Delegate>();
+		internal override List<Delegate> Calls { get { return _calls; } }
+
+		public void AddListener(UnityAction<T0, T1> call) { _calls.Add(call); }
+		public void RemoveListener(UnityAction<T0, T1> call) { _calls.Remove(call); }
+
+		public void Invoke(T0 arg0, T1 arg1)
+		{
+			InvokePersistent();
+			foreach (UnityAction<T0, T1> call in _calls.ToList())
+				call(arg0, arg1);
 		}
 	}
 }
