@@ -140,8 +140,6 @@ public partial class MainMenuScene
 
 	private void BuildWindows()
 	{
-		ArenaWindow = Ui.Prefab("DeathmatchWindow").GetComponent<RectTransform>();
-
 		var offers = Ui.Prefab("SpecialInAppsWindow");
 		var special = offers.AddComponent<SpecialInAppsWindow>();
 		Ui.Set(special, "panelType", UiManageablePanelType.SpecialInAppsWindow);
@@ -160,6 +158,8 @@ public partial class MainMenuScene
 		offers.AddComponent<InAppsManager>();
 		SpecialOffersWindow = offers.GetComponent<RectTransform>();
 		BuildStoreWindows();
+		ArenaWindow = ArenaWindowPrefab();
+		BuildBoosterWindows();
 		TournamentWindow = Ui.Prefab("SelectTournamentWindow").GetComponent<RectTransform>();
 
 		var settings = Ui.Prefab("SettingsWindow");
@@ -208,6 +208,8 @@ public partial class MainMenuScene
 		var home = Ui.Prefab("MainMenuWindow");
 		Ui.Set(Ui.Button(home.transform, "ProfileButton", "Profile").gameObject.AddComponent<ShowMenuWindowBtn>(), "_windowPrefub", ProfileWindow);
 		Lock<LockModeButtonToArena>(home.transform, "ArenaButton", ArenaWindow);
+		home.transform.Find("ArenaButton").gameObject.AddComponent<SetDmSettingsWindowBtn>();
+		BuildStoryButton(home.transform);
 		Lock<LockModeButtonToBattleRoyale>(home.transform, "TournamentButton", TournamentWindow);
 		Ui.Text(home.transform, "Version").gameObject.AddComponent<AppVersionShower>();
 		BuildHomeStoreButtons(home.transform);

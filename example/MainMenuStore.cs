@@ -100,7 +100,7 @@ public partial class MainMenuScene
 		return button;
 	}
 
-	private static RectTransform InAppStore()
+	public static RectTransform InAppStore()
 	{
 		var store = Ui.Prefab("InAppStoreWindow");
 		var manager = store.AddComponent<InAppsManager>();

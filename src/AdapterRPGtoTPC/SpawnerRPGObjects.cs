@@ -1,4 +1,5 @@
 using DZ_RPG_Engine;
+using TPC_Controller;
 using TPC_Controller.DZInteractiveObject;
 using UnityEngine;
 
@@ -7,7 +8,8 @@ namespace AdapterRPGtoTPC
 	/// <summary>
 	/// Puts RPG objects into the scene from the models under Resources/RPG: a fighter is a root
 	/// holding its "Character" (the object the fight knows it by); what it carries hangs from the
-	/// character. A missing model is an empty object.
+	/// character. A missing model is an empty object. A fighter is driven by the player's controls
+	/// or, for any other, by the AI.
 	/// </summary>
 	public static class SpawnerRPGObjects
 	{
@@ -22,7 +24,12 @@ namespace AdapterRPGtoTPC
 			root.transform.rotation = human.Orientation;
 			var character = root.transform.Find("Character") ?? new GameObject("Character").transform;
 			character.SetParent(root.transform, false);
-			var interactive = character.gameObject.AddComponent<InteractiveObject>();
+			character.gameObject.AddComponent<HumanAdapter>().HumanRPGObject = human;
+			var interactive = character.gameObject.AddComponent<Human>();
+			if (human.ControlledByPlayer)
+				TPCStaticActionListner.TPCHuman = interactive;
+			else
+				character.gameObject.AddComponent<AICharacterAdapter>();
 			RPGGOTransformsManager.Register(human, character);
 			Dress(human);
 			return interactive;

@@ -21,6 +21,10 @@ namespace BattleGenerator
 			CurrentBattleParams = battleParams;
 			CurrentFragsCount = 0;
 			CurrentEnemiesCount = battleParams.EnemiesCount;
+			// Each battle's revives start at half the win's gold, with the ad offered once.
+			ReviveCharacterDialog.GoldCost = battleParams.ResultHandler.GoldForWin / 2;
+			ReviveCharacterDialog.AdAvailible = true;
+			ReviveCharacterDialog.ShowedCount = 0;
 			SceneManager.LoadScene(battleParams.SceneName);
 		}
 

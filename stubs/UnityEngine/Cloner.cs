@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: Instantiate. A GameObject is cloned with its children and
 // components; serialized field values are copied (the engine's own components copy all their
-// state), and references to objects inside the cloned hierarchy point at the clones.
+// state), and references to objects inside the cloned hierarchy point at the clones. Listeners
+// added in code stay: those of a cloned object call its clone.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -119,6 +120,8 @@ namespace UnityEngine
 						foreach (var call in ev.Calls)
 							if (call.Target is Object o && map.TryGetValue(o, out var clonedTarget))
 								targetEvent.Calls.Add(Delegate.CreateDelegate(call.GetType(), clonedTarget, call.Method));
+							else if (!(call.Target is Object))
+								targetEvent.Calls.Add(call);
 					continue;
 				}
 				var copy = CopyValue(value, f.FieldType, map, IsEngineType(f.DeclaringType));

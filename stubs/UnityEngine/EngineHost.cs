@@ -111,25 +111,39 @@ namespace UnityEngine
 			unityEvent.persistent.Add(Tuple.Create(target, info, arguments));
 		}
 
-		// A click: the button's onClick when it is interactable, then the pointer handlers.
+		// A click: the button's onClick when it is interactable, then the pointer going down, up
+		// and clicking.
 		public static void Click(GameObject target)
 		{
-			var data = new PointerEventData(EventSystem.current);
 			var button = target.GetComponent<Button>();
 			if (button != null && button.IsInteractable() && button.isActiveAndEnabled)
 				button.onClick.Invoke();
-			foreach (var h in target.GetComponents<IPointerDownHandler>())
-				h.OnPointerDown(data);
-			foreach (var h in target.GetComponents<IPointerUpHandler>())
-				h.OnPointerUp(data);
+			Press(target);
+			Release(target);
+			var data = new PointerEventData(EventSystem.current);
 			foreach (var h in target.GetComponents<IPointerClickHandler>())
 				h.OnPointerClick(data);
 			foreach (var t in target.GetComponents<EventTrigger>())
-			{
-				t.Fire(EventTriggerType.PointerDown, data);
-				t.Fire(EventTriggerType.PointerUp, data);
 				t.Fire(EventTriggerType.PointerClick, data);
-			}
+		}
+
+		// The pointer going down on the target and staying there until Release.
+		public static void Press(GameObject target)
+		{
+			var data = new PointerEventData(EventSystem.current);
+			foreach (var h in target.GetComponents<IPointerDownHandler>())
+				h.OnPointerDown(data);
+			foreach (var t in target.GetComponents<EventTrigger>())
+				t.Fire(EventTriggerType.PointerDown, data);
+		}
+
+		public static void Release(GameObject target)
+		{
+			var data = new PointerEventData(EventSystem.current);
+			foreach (var h in target.GetComponents<IPointerUpHandler>())
+				h.OnPointerUp(data);
+			foreach (var t in target.GetComponents<EventTrigger>())
+				t.Fire(EventTriggerType.PointerUp, data);
 		}
 
 		public static void Click(Component target)

@@ -1,0 +1,11 @@
+namespace GGBoosters
+{
+	/// <summary>
+	/// The boosters bought before a fight: stronger attack, stronger block.
+	/// </summary>
+	public enum BoostersTypes
+	{
+		attack,
+		block
+	}
+}

@@ -1,0 +1,101 @@
+using System.Linq;
+using BattleGenerator;
+using DZ_RPG_Engine;
+using GGBoosters;
+using TPC_Controller;
+using UnityEngine;
+using Xunit;
+
+public class ArenaTests : BattleTest
+{
+	[Fact]
+	public void AStartTakesTheBetAndAWonDeathmatchPaysForFragsAndGivesGlory()
+	{
+		PlayerStats(60, 100);
+		var menu = ArenaWindow(100);
+
+		EngineHost.Click(menu.Button("Start"));
+		EngineHost.RunFrame();
+		Assert.Equal(90, GameData.GetGameData().CurrentGold);
+		Assert.Equal("CanvasBoostersArena(Clone)", menu.ActiveWindow.name);
+
+		EngineHost.Click(menu.Button("GoToFight"));
+		Assert.True(Fight());
+
+		Assert.True(Result.IsPlayerAlive);
+		Assert.Equal(5, Result.KillingCount);
+		Assert.Equal(6, (StaticBattleGenerator.CurrentBattleParams as BattleSPDeathMatch).Warriors.Length);
+		Assert.Equal(90 + 5 * 10, GameData.GetGameData().CurrentGold);
+		Assert.Equal(5 + 5, Glory);
+		Assert.NotNull(Panel("VictoryPanel"));
+		Assert.False(Arena.Controls.activeSelf);
+	}
+
+	[Fact]
+	public void EachArenaHasACardAndALockedOneCannotBeStarted()
+	{
+		var menu = ArenaWindow(5);
+		var scroller = menu.ActiveWindow.GetComponentInChildren<DMScrollViewHelper>();
+
+		Assert.Equal(4, menu.ActiveWindow.GetComponentsInChildren<DeathmatchCard>().Length);
+		Assert.Equal(0, scroller.CurrentDeathMatch.Config.ArenaId);
+		Assert.False(menu.Button("Start").gameObject.activeSelf);
+		Assert.True(menu.Button("Buy").gameObject.activeSelf);
+
+		scroller.ForceScrollTo(1);
+		Assert.Equal(1, scroller.CurrentDeathMatch.Config.ArenaId);
+		Assert.True(scroller.CurrentDeathMatch.transform.Find("LockImage").gameObject.activeSelf);
+		Assert.False(menu.Button("Buy").gameObject.activeSelf);
+		Assert.False(menu.Button("AdsPass").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void WithoutGoldTheFirstArenaStartsForAnAdWithoutBetOrBoosters()
+	{
+		var menu = ArenaWindow(0);
+
+		EngineHost.Click(menu.Button("AdsPass"));
+		EngineHost.RunUntil(() => Arena != null, 10);
+
+		Assert.Equal("Arena1", Arena.Root.name);
+		Assert.Equal(0, GameData.GetGameData().CurrentGold);
+	}
+
+	[Fact]
+	public void ALostDeathmatchCostsTheArenasGlory()
+	{
+		PlayerStats(1, 1);
+		Glory = 3;
+		var menu = ArenaWindow(100);
+		EngineHost.Click(menu.Button("Start"));
+		EngineHost.RunFrame();
+		EngineHost.Click(menu.Button("GoToFight"));
+
+		Assert.True(Fight());
+
+		Assert.False(Result.IsPlayerAlive);
+		Assert.Equal(1, Glory);
+		Assert.Equal(90, GameData.GetGameData().CurrentGold);
+		Assert.NotNull(Panel("DeadPanel"));
+	}
+
+	[Fact]
+	public void AnArenasDifficultyRisesAfterAWinningStreakAndFallsAfterALosingOne()
+	{
+		DMSettings.ChosenArenaIndex = 2;
+		for (var i = 0; i < 3; i++)
+			DMSettings.OnVictory();
+		Assert.Equal(1, DMSettings.GetDifficult());
+		for (var i = 0; i < 3; i++)
+			DMSettings.OnVictory();
+		Assert.Equal(1, DMSettings.GetDifficult());
+		DMSettings.OnVictory();
+		Assert.Equal(2, DMSettings.GetDifficult());
+
+		for (var i = 0; i < 3; i++)
+			DMSettings.OnFail();
+		Assert.Equal(1, DMSettings.GetDifficult());
+		DMSettings.ChosenArenaIndex = 0;
+		Assert.Equal(0, DMSettings.GetDifficult());
+	}
+}

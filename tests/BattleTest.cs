@@ -1,0 +1,90 @@
+// Test helper for battles: the scenes build as the game loads them, the arena is open, and a
+// battle is fought by steering the player's fighter as a player would.
+using System;
+using System.Collections.Generic;
+using BattleGenerator;
+using Game.Framework.Systems;
+using PeldaTia.Framework.Systems;
+using UnityEngine;
+using UnityEngine.UI;
+
+public abstract class BattleTest : GameTest
+{
+	protected BattleResult Result;
+
+	protected BattleTest()
+	{
+		Scenes.Load();
+		StaticBattleGenerator.OnFinish += r => Result = r;
+		EventsSchedule.Load(new Dictionary<string, string>
+		{
+			{ EventsSchedule.ArenaKey, "{\"ArenaId\":4500,\"StartTime\":" + DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds() + ",\"EndTime\":" + DateTimeOffset.UtcNow.AddHours(100).ToUnixTimeSeconds() + "}" }
+		});
+	}
+
+	protected static ArenaScene Arena
+	{
+		get { return Scenes.Arena; }
+	}
+
+	// The player's character fights as strong, or as weak, as given.
+	protected static void PlayerStats(float strength, float health)
+	{
+		GameData.GetGameData().MainCharacter.MaxSterngth = strength;
+		GameData.GetGameData().MainCharacter.MaxHealth = health;
+	}
+
+	// The arena window of the menu, open, with the gold given.
+	protected static MainMenuScene ArenaWindow(int gold)
+	{
+		GameData.GetGameData().CurrentGold = gold;
+		var menu = Menu();
+		EngineHost.Click(menu.Button("ArenaButton"));
+		EngineHost.RunFrame();
+		return menu;
+	}
+
+	// Fights until the battle ends; false if it does not within the time given.
+	protected bool Fight(float seconds = 120f, float frameTime = 1f / 30f)
+	{
+		return EngineHost.RunUntil(() =>
+		{
+			if (Arena != null)
+				Arena.Steer();
+			return Result != null;
+		}, (int)(seconds / frameTime), frameTime);
+	}
+
+	// Runs until the named panel shows at the end of the battle.
+	protected static Transform Panel(string name)
+	{
+		EngineHost.RunUntil(() => Arena.Panel(name) != null, 300);
+		EngineHost.RunFrame();
+		return Arena.Panel(name);
+	}
+
+	protected static int Glory
+	{
+		get { return PlayerDataManager.GetCurrentArenaProgressProperty().CountPoint; }
+		set { PlayerDataManager.GetCurrentArenaProgressProperty().CountPoint = value; }
+	}
+
+	// The next story fight, started from the home window's fight button through its boosters
+	// window.
+	protected static MainMenuScene StoryFight(int progress)
+	{
+		PlayerDataManager.GetCurrentAccount().StoryProgress = progress;
+		var menu = Menu();
+		EngineHost.Click(menu.Button("FightButton"));
+		EngineHost.RunFrame();
+		EngineHost.Click(menu.Button("GoToFight"));
+		EngineHost.RunUntil(() => Arena != null && Arena.Root != null && TPC_Controller.TPCStaticActionListner.TPCHuman != null, 100);
+		return menu;
+	}
+
+	protected static Button Dialog(string button)
+	{
+		EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<ReviveCharacterDialog>() != null, 300);
+		return ArenaScene.Button(UnityEngine.Object.FindObjectOfType<ReviveCharacterDialog>(), button);
+	}
+}
