@@ -57,6 +57,7 @@ public partial class MainMenuScene
 		Ui.Set(audio, "_effectMixer", scene.Effects);
 		root.AddComponent<QualityAutoSetter>();
 		root.AddComponent<NewVersionGame>();
+		root.AddComponent<ShowRewardManager>();
 		var remote = root.AddComponent<RemoteCatcher>();
 		Ui.Set(remote, "mainPanel", scene.HomeWindow);
 		Ui.Set(remote, "arenaPanel", scene.ArenaWindow);
@@ -160,7 +161,7 @@ public partial class MainMenuScene
 		BuildStoreWindows();
 		ArenaWindow = ArenaWindowPrefab();
 		BuildBoosterWindows();
-		TournamentWindow = Ui.Prefab("SelectTournamentWindow").GetComponent<RectTransform>();
+		BuildTournamentWindows();
 
 		var settings = Ui.Prefab("SettingsWindow");
 		var setting = settings.AddComponent<GladiatorMenuSetting>();

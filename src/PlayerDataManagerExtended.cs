@@ -153,8 +153,7 @@ public class PlayerDataManagerExtended : MonoBehaviour
     }
     
     /// <summary>
-    /// The same as the tournament check, but for arenas. The end-of-period test still uses the
-    /// tournament timers.
+    /// The same as the tournament check, but for arenas.
     /// </summary>
     public static void CheckRewardArenas()
     {
@@ -168,8 +167,8 @@ public class PlayerDataManagerExtended : MonoBehaviour
             {
                 if (tournamentProgress.IndexArena !=
                     PlayerDataManager.AvailableArena.ArenaIndex ||
-                    PlayerDataManager.AvailableTournamentTimeLeft() < 1 &&
-                    PlayerDataManager.NextTournamentWillStartIn() < 1)
+                    !PlayerDataManager.IsArenaAvailable() &&
+                    PlayerDataManager.NextArenaWillStartIn() < 1)
                 {
                     GetPositionLeaderBoard(tournamentProgress.ArenaSettingsProfile
                         .ArenaSettingsModel.LeaderBoardName, tournamentProgress.LeaderBoardIndex, 

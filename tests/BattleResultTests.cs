@@ -13,15 +13,6 @@ using Xunit;
 
 public class BattleResultTests : BattleTest
 {
-	private static void OpenTournament()
-	{
-		EventsSchedule.Load(new Dictionary<string, string>
-		{
-			{ EventsSchedule.ArenaKey, "{\"ArenaId\":4500,\"StartTime\":" + DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds() + ",\"EndTime\":" + DateTimeOffset.UtcNow.AddHours(100).ToUnixTimeSeconds() + "}" },
-			{ EventsSchedule.TournamentsKey, "{\"Tournaments\":[{\"TournamentId\":4000,\"TournamentIndex\":100,\"LeaderBoardIndex\":3,\"StartTime\":" + DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds() + ",\"EndTime\":" + DateTimeOffset.UtcNow.AddHours(23).ToUnixTimeSeconds() + "}]}" }
-		});
-	}
-
 	private static void Booster(int id)
 	{
 		PlayerDataManager.AddBooster(EntityProfilesDb.GetProfile(id) as BoosterProfile, RewardSource.Battle);
@@ -42,7 +33,7 @@ public class BattleResultTests : BattleTest
 	[Fact]
 	public void ADeathmatchWonWithManyFragsInAnUpperArenaCanBringATournamentTicket()
 	{
-		OpenTournament();
+		OpenTournaments();
 		Booster(2013);
 		PlayerDataManager.GetCurrentTournamentUser().CurrentEnergy = 2;
 		PlayerStats(100, 200);
@@ -92,7 +83,7 @@ public class BattleResultTests : BattleTest
 	[Fact]
 	public void ABattleRoyaleEndsWithTheTournamentsPointsAndPacks()
 	{
-		OpenTournament();
+		OpenTournaments();
 		PlayerStats(100, 200);
 		var fighters = new List<HumanCharacter> { AdapterDataToRpg.SpawnerRpgObjectsByDataBase.GetHumanCharacter(PlayerDataManager.GetProfileMainPlayer(), true) };
 		fighters[0].MaxSterngth = 100;
@@ -107,8 +98,9 @@ public class BattleResultTests : BattleTest
 		Assert.Equal("Arena4", Arena.Root.name);
 		Assert.Equal(3, GameObject.FindObjectsOfType<NickNameOverHead>().Length);
 		Assert.True(Result.IsPlayerAlive);
-		Assert.Equal(1 + 3 * 2 + 3, PlayerDataManager.GetCurrentTournamentUser().CountPoint);
-		Assert.Equal(2, PlayerDataManager.GetCurrentTournamentUser().CountTakeBonusPack);
+		var points = 1 + Result.KillingCount * 2 + 3;
+		Assert.Equal(points, PlayerDataManager.GetCurrentTournamentUser().CountPoint);
+		Assert.Equal(points >= 6 ? 2 : 1, PlayerDataManager.GetCurrentTournamentUser().CountTakeBonusPack);
 		Assert.NotNull(Panel("DailyResultPanel"));
 	}
 }

@@ -15,11 +15,33 @@ public abstract class BattleTest : GameTest
 	protected BattleTest()
 	{
 		Scenes.Load();
+		UnityEngine.Random.InitState(1);
 		StaticBattleGenerator.OnFinish += r => Result = r;
-		EventsSchedule.Load(new Dictionary<string, string>
+		EventsSchedule.Load(new Dictionary<string, string> { { EventsSchedule.ArenaKey, Schedule()[EventsSchedule.ArenaKey] } });
+	}
+
+	private static long Hours(double hours)
+	{
+		return DateTimeOffset.UtcNow.AddHours(hours).ToUnixTimeSeconds();
+	}
+
+	// The server's schedule: the arena season and the three tournaments open, the last one (the
+	// equipment tournament) only in the hours given.
+	protected static Dictionary<string, string> Schedule(double equipmentStartsIn = -1)
+	{
+		return new Dictionary<string, string>
 		{
-			{ EventsSchedule.ArenaKey, "{\"ArenaId\":4500,\"StartTime\":" + DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds() + ",\"EndTime\":" + DateTimeOffset.UtcNow.AddHours(100).ToUnixTimeSeconds() + "}" }
-		});
+			{ EventsSchedule.ArenaKey, "{\"ArenaId\":4500,\"ArenaIndex\":2,\"LeaderBoardIndex\":2,\"StartTime\":" + Hours(-1) + ",\"EndTime\":" + Hours(100) + "}" },
+			{ EventsSchedule.TournamentsKey, "{\"Tournaments\":["
+				+ "{\"TournamentId\":4000,\"TournamentIndex\":100,\"LeaderBoardIndex\":3,\"StartTime\":" + Hours(-1) + ",\"EndTime\":" + Hours(23) + "},"
+				+ "{\"TournamentId\":4001,\"TournamentIndex\":20,\"LeaderBoardIndex\":1,\"StartTime\":" + Hours(-1) + ",\"EndTime\":" + Hours(100) + "},"
+				+ "{\"TournamentId\":4002,\"TournamentIndex\":30,\"LeaderBoardIndex\":1,\"StartTime\":" + Hours(equipmentStartsIn) + ",\"EndTime\":" + Hours(100) + ",\"NextStartTime\":" + Hours(equipmentStartsIn) + "}]}" }
+		};
+	}
+
+	protected static void OpenTournaments()
+	{
+		EventsSchedule.Load(Schedule());
 	}
 
 	protected static ArenaScene Arena
