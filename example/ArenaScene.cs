@@ -12,7 +12,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public class ArenaScene
+public partial class ArenaScene
 {
 	public GameObject Root;
 	public GameEndController GameEnd;
@@ -101,8 +101,15 @@ public class ArenaScene
 		Ui.Set(royal, "nickPrefab", NickPrefab());
 		new GameObject("Boosters").AddComponent<BoostersControllerOnSingleBtl>().transform.SetParent(root.transform);
 		new GameObject("Fps").AddComponent<FpsWatcher>().transform.SetParent(root.transform);
+		BuildHud(scene);
+		root.SetActive(true);
+		return scene;
+	}
 
-		var canvas = Ui.Node("Canvas", root.transform);
+	// The canvas with the fight controls and the end-of-battle and pause panels.
+	private static void BuildHud(ArenaScene scene)
+	{
+		var canvas = Ui.Node("Canvas", scene.Root.transform);
 		canvas.AddComponent<Canvas>();
 		scene.Controls = Ui.Node("Controls", canvas.transform);
 		scene.AttackButton = Ui.Button(scene.Controls.transform, "Attack");
@@ -128,8 +135,6 @@ public class ArenaScene
 		Ui.Set(end, "endBattleRoyalPanel2", EndPanel("DailyResultPanel", false));
 		end.RateAppDialogPrefab = Ui.Prefab("RateAppDialog");
 		Ui.Set(end, "_hideOnEnd", new[] { scene.Controls });
-		root.SetActive(true);
-		return scene;
 	}
 
 	private static Transform Child(Transform parent, string name)

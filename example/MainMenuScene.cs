@@ -93,6 +93,7 @@ public partial class MainMenuScene
 		scene.BuildScenery(root.transform);
 		Ui.Set(Ui.Node("FirstOpenOffer", root.transform).AddComponent<FirstOpenGoldPanel>(), "specPackPrefub", scene.SpecialOffersWindow.gameObject);
 		scene.BuildSpecialPackOffers(root.transform);
+		scene.BuildTutorial(root.transform);
 		var admin = scene.Admin = Ui.Node("Admin", root.transform);
 		admin.AddComponent<ShowForAdmin>();
 		Ui.Set(Ui.Button(admin.transform, "AddGold").gameObject.AddComponent<GladiatorGlory.Admin.GoldChange>(), "deltaValue", 10000);

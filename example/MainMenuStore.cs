@@ -279,7 +279,7 @@ public partial class MainMenuScene
 		var transitions = Ui.Get<IList>(shower, "showOnTransitions");
 		var transition = Activator.CreateInstance(transitions.GetType().GetGenericArguments()[0], true);
 		Ui.Set(transition, "from", UiManageablePanelType.StoreWindow);
-		Ui.Set(transition, "to", UiManageablePanelType.NONE);
+		Ui.Set(transition, "to", UiManageablePanelType.MainMenu);
 		transitions.Add(transition);
 
 		var slot = Ui.Node("SpecPackSlot", root);

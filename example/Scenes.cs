@@ -16,6 +16,8 @@ public static class Scenes
 				Menu = MainMenuScene.Build();
 			else if (ArenaScene.IsArena(scene.name))
 				Arena = ArenaScene.Build(scene.name);
+			else if (scene.name == ArenaScene.TutorialName)
+				Arena = ArenaScene.BuildTutorial();
 		};
 	}
 }

@@ -137,7 +137,12 @@ namespace PeldaTia
 	{
 		Undefined,
 		TutorialLockedShopItem,
-		TutorialQuestButton
+		TutorialQuestButton,
+		ShopButton,
+		AttackButton,
+		BlockButton,
+		KickButton,
+		MoveJoystick
 	}
 
 	/// <summary>

@@ -50,8 +50,8 @@ namespace PeldaTia.Framework.Data.Properties
 	public class TutorialStepProperty
 	{
 		public TutorialStepType StepType;
-		public string MessageKey;
-		public string SecondaryMessage;
+		public string MessageKey = "";
+		public string SecondaryMessage = "";
 		public UiManageablePanelType ManageablePanelType;
 		public UiManageableElementType ManageableElementType;
 		public bool HighlightTargetElement;
