@@ -17,7 +17,6 @@ public partial class ArenaScene
 
 	public static ArenaScene BuildTutorial()
 	{
-		RegisterTutorialPrefabs();
 		var scene = new ArenaScene();
 		var root = scene.Root = new GameObject(TutorialName);
 		root.SetActive(false);
@@ -62,9 +61,10 @@ public partial class ArenaScene
 	}
 
 	// The tutorial's overlay: the message panel with its button to show the message again, and the
-	// fade with the container a step lifts its element into.
+	// fade with the container a step lifts its element into; and the prefabs the steps load.
 	public static TutorialUi TutorialUi(Transform parent)
 	{
+		RegisterTutorialPrefabs();
 		var ui = Ui.Add<TutorialUi>(parent, "TutorialUi");
 		var fade = Ui.Node("Fade", ui.transform);
 		fade.SetActive(false);

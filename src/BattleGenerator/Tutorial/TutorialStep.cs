@@ -10,8 +10,6 @@ namespace BattleGenerator.Tutorial
 	{
 		private bool _running;
 
-		public bool Completed { get; private set; }
-
 		protected virtual void OnStepStart()
 		{
 		}
@@ -41,7 +39,6 @@ namespace BattleGenerator.Tutorial
 			if (!_running)
 				return;
 			_running = false;
-			Completed = true;
 			OnStepFinished();
 		}
 	}
