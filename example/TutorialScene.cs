@@ -6,7 +6,6 @@ using NorvoLor;
 using PeldaTia;
 using UiManager;
 using UnityEngine;
-using UnityEngine.UI;
 
 public partial class ArenaScene
 {
@@ -39,9 +38,6 @@ public partial class ArenaScene
 		Mark(scene.AttackButton.gameObject, UiManageableElementType.AttackButton);
 		Mark(scene.BlockButton.gameObject, UiManageableElementType.BlockButton);
 		Mark(scene.KickButton.gameObject, UiManageableElementType.KickButton);
-		var initializer = Ui.Add<TutorialInitializer>(canvas, "TutorialInitializer");
-		initializer.MoveJoystick = scene.MoveJoystick;
-		initializer.AttackButton = scene.AttackButton;
 
 		var tutorial = scene.Tutorial = Ui.Add<TutorialController>(canvas, "Tutorial");
 		Ui.Set(tutorial, "tutorialIds", new[] { 9000, 9001, 9002 });

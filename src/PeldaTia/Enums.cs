@@ -146,7 +146,8 @@ namespace PeldaTia
 	}
 
 	/// <summary>
-	/// The main menu's windows. Undefined, NONE and Unknown all mean no window.
+	/// The main menu's windows, and the battle's controls (Arena). Undefined, NONE and Unknown all
+	/// mean no window.
 	/// </summary>
 	public enum UiManageablePanelType
 	{
