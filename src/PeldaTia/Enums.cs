@@ -137,11 +137,17 @@ namespace PeldaTia
 	{
 		Undefined,
 		TutorialLockedShopItem,
-		TutorialQuestButton
+		TutorialQuestButton,
+		ShopButton,
+		AttackButton,
+		BlockButton,
+		KickButton,
+		MoveJoystick
 	}
 
 	/// <summary>
-	/// The main menu's windows. Undefined, NONE and Unknown all mean no window.
+	/// The main menu's windows, and the battle's controls (Arena). Undefined, NONE and Unknown all
+	/// mean no window.
 	/// </summary>
 	public enum UiManageablePanelType
 	{
