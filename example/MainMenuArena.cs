@@ -89,9 +89,17 @@ public partial class MainMenuScene
 		return window.GetComponent<RectTransform>();
 	}
 
-	// The home window's fight button: the boosters window, then the next story fight.
+	// The home window's fight button: while the battle tutorial is not done (the next-fight box
+	// counts its fights then), the tutorial's next fight; after it, the boosters window and the
+	// next story fight.
 	private static void BuildStoryButton(Transform home)
 	{
-		Ui.Button(home, "FightButton", "Fight").onClick.AddListener(() => BoostersWindow.Show(PlayerDataManagerExtended.StartNextFightStory));
+		Ui.Button(home, "FightButton", "Fight").onClick.AddListener(() =>
+		{
+			if (GameData.GetGameData().TutorialProgress == 0)
+				StaticBattleGenerator.Start(new BattleTutorial(-1));
+			else
+				BoostersWindow.Show(PlayerDataManagerExtended.StartNextFightStory);
+		});
 	}
 }

@@ -96,6 +96,7 @@ public abstract class BattleTest : GameTest
 	protected static MainMenuScene StoryFight(int progress)
 	{
 		PlayerDataManager.GetCurrentAccount().StoryProgress = progress;
+		GameData.GetGameData().TutorialProgress = 1;
 		var menu = Menu();
 		EngineHost.Click(menu.Button("FightButton"));
 		EngineHost.RunFrame();

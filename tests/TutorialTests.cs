@@ -91,7 +91,7 @@ public class TutorialTests : BattleTest
 	[Fact]
 	public void TheFirstTutorialFightShowsTheComicThenTeachesAndEndsInATutorialWin()
 	{
-		StaticBattleGenerator.Start(new BattleTutorial(-1));
+		EngineHost.Click(Menu().Button("FightButton"));
 		EngineHost.RunFrames(2);
 
 		Assert.Equal(9000, Arena.Tutorial.TutorialProfile.Id);
