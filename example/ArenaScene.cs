@@ -128,6 +128,7 @@ public class ArenaScene
 		Ui.Set(end, "endBattleRoyalPanel2", EndPanel("DailyResultPanel", false));
 		end.RateAppDialogPrefab = Ui.Prefab("RateAppDialog");
 		Ui.Set(end, "_hideOnEnd", new[] { scene.Controls });
+		MainMenuScene.BuildArenaQuests(root.transform, end);
 		root.SetActive(true);
 		return scene;
 	}

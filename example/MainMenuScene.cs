@@ -91,6 +91,7 @@ public partial class MainMenuScene
 			Tuple.Create(UiManageablePanelType.StoreWindow, scene.ShopWindow.gameObject)));
 
 		scene.BuildScenery(root.transform);
+		scene.BuildQuests(root.transform);
 		Ui.Set(Ui.Node("FirstOpenOffer", root.transform).AddComponent<FirstOpenGoldPanel>(), "specPackPrefub", scene.SpecialOffersWindow.gameObject);
 		scene.BuildSpecialPackOffers(root.transform);
 		var admin = scene.Admin = Ui.Node("Admin", root.transform);

@@ -201,8 +201,8 @@ namespace DailyQuestSystem
         }
 
         /// <summary>
-        /// No guard against collecting the same index twice in this method. It only records the
-        /// index with AddReceiveWeekly.
+        /// No guard against collecting the same index twice in this method. It records the index
+        /// with AddReceiveWeekly and saves it.
         /// </summary>
         public void CollectWeeklyReward(int constellationIndex)
         {
@@ -211,6 +211,7 @@ namespace DailyQuestSystem
             PlayerDataManagerExtended.ApplyRewardProfile(profile);
             
             dataProperty.AddReceiveWeekly(constellationIndex);
+            PlayerDataManager.SaveProgress();
             
             MediatorUnityAnalytics.SendEvent(string.Format("Success_weekly_reward_{0}", constellationIndex));
         }
