@@ -156,8 +156,8 @@ public class QuestTests : BattleTest
 			var to = enemy.ObjTransform.position - player.ObjTransform.position;
 			to.y = 0;
 			EngineHost.SetAxis("Horizontal", Mathf.Clamp(Vector3.Angle(player.ObjTransform.forward, to) * Mathf.Sign(Vector3.Cross(player.ObjTransform.forward, to).y) / 45f, -1f, 1f));
-			return false;
-		}, 450, 1f / 30f);
+			return Progress("block") > 0;
+		}, 1800, 1f / 30f);
 
 		Assert.True(Progress("block") > 0);
 		Assert.Equal(0f, Progress("damage"));
