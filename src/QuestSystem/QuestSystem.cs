@@ -30,12 +30,6 @@ namespace QuestSystem
 			FillQuestPool();
 		}
 
-		private void OnDestroy()
-		{
-			if (Instance == this)
-				Instance = null;
-		}
-
 		// The quests in play.
 		public IEnumerable<Quest> GetAllRegularQuests()
 		{
