@@ -103,6 +103,7 @@ public partial class ArenaScene
 		new GameObject("Boosters").AddComponent<BoostersControllerOnSingleBtl>().transform.SetParent(root.transform);
 		new GameObject("Fps").AddComponent<FpsWatcher>().transform.SetParent(root.transform);
 		BuildHud(scene);
+		MainMenuScene.BuildArenaQuests(root.transform, scene.GameEnd);
 		root.SetActive(true);
 		return scene;
 	}

@@ -92,6 +92,7 @@ public partial class MainMenuScene
 			Tuple.Create(UiManageablePanelType.StoreWindow, scene.ShopWindow.gameObject)));
 
 		scene.BuildScenery(root.transform);
+		scene.BuildQuests(root.transform);
 		Ui.Set(Ui.Node("FirstOpenOffer", root.transform).AddComponent<FirstOpenGoldPanel>(), "specPackPrefub", scene.SpecialOffersWindow.gameObject);
 		scene.BuildSpecialPackOffers(root.transform);
 		scene.BuildTutorial(root.transform);
