@@ -66,10 +66,7 @@ public class ArenaTests : BattleTest
 	{
 		PlayerStats(1, 1);
 		Glory = 3;
-		var menu = ArenaWindow(100);
-		EngineHost.Click(menu.Button("Start"));
-		EngineHost.RunFrame();
-		EngineHost.Click(menu.Button("GoToFight"));
+		StartArenaFight();
 
 		Assert.True(Fight());
 

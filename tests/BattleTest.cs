@@ -66,6 +66,15 @@ public abstract class BattleTest : GameTest
 		return menu;
 	}
 
+	// A deathmatch in the first arena, started for its bet with 100 gold and no boosters.
+	protected static void StartArenaFight()
+	{
+		var menu = ArenaWindow(100);
+		EngineHost.Click(menu.Button("Start"));
+		EngineHost.RunFrame();
+		EngineHost.Click(menu.Button("GoToFight"));
+	}
+
 	// Fights until the battle ends; false if it does not within the time given.
 	protected bool Fight(float seconds = 120f, float frameTime = 1f / 30f)
 	{

@@ -8,11 +8,6 @@ using Xunit;
 
 public class MenuServiceTests : GameTest
 {
-	private static string Me
-	{
-		get { return PlayFabStandIn.FindByDeviceId(SystemInfo.deviceUniqueIdentifier); }
-	}
-
 	private static MainMenuScene SignedInMenu()
 	{
 		LoadingScene.Build();

@@ -5,19 +5,11 @@ using Xunit;
 
 public class PauseTests : BattleTest
 {
-	private static void StartArenaFight()
-	{
-		var menu = ArenaWindow(100);
-		EngineHost.Click(menu.Button("Start"));
-		EngineHost.RunFrame();
-		EngineHost.Click(menu.Button("GoToFight"));
-		EngineHost.RunFrames(2);
-	}
-
 	[Fact]
 	public void PauseStopsTheFightUntilResumed()
 	{
 		StartArenaFight();
+		EngineHost.RunFrames(2);
 
 		EngineHost.Click(Arena.PauseButton);
 		EngineHost.RunFrame();
@@ -37,6 +29,7 @@ public class PauseTests : BattleTest
 	{
 		Glory = 10;
 		StartArenaFight();
+		EngineHost.RunFrames(2);
 		EngineHost.Click(Arena.PauseButton);
 		var pause = Arena.Panel("PausePanel");
 

@@ -182,10 +182,7 @@ public class QuestTests : BattleTest
 	public void GloryWonInTheArenaCounts()
 	{
 		PlayerStats(60, 100);
-		var menu = ArenaWindow(100);
-		EngineHost.Click(menu.Button("Start"));
-		EngineHost.RunFrame();
-		EngineHost.Click(menu.Button("GoToFight"));
+		StartArenaFight();
 
 		Assert.True(Fight());
 

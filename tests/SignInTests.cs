@@ -9,11 +9,6 @@ using Xunit;
 
 public class SignInTests : GameTest
 {
-	private static string Me
-	{
-		get { return PlayFabStandIn.FindByDeviceId(SystemInfo.deviceUniqueIdentifier); }
-	}
-
 	private static void SignIn()
 	{
 		LoadingScene.Build();

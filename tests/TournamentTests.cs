@@ -57,11 +57,6 @@ public class TournamentTests : BattleTest
 		return Scenes.Menu;
 	}
 
-	private static string Me
-	{
-		get { return PlayFabStandIn.FindByDeviceId(SystemInfo.deviceUniqueIdentifier); }
-	}
-
 	[Fact]
 	public void ACardPerTournamentOpensTheLobbyOrSaysWhichItemIsMissing()
 	{
