@@ -20,14 +20,18 @@ public class DMScrollViewHelper : MonoBehaviour
 
     public DeathmatchCard CurrentDeathMatch
     {
-        get { return Cards().Length == 0 ? null : Cards()[Nearest()]; }
+        get
+        {
+            var cards = Cards();
+            return cards.Length == 0 ? null : cards[Nearest(cards.Length)];
+        }
     }
 
     public void ForceScrollTo(int index)
     {
         var count = Cards().Length;
         _scrollRect.horizontalNormalizedPosition = count < 2 ? 0 : Mathf.Clamp01((float)index / (count - 1));
-        Notify();
+        Notify(count);
     }
 
     private DeathmatchCard[] Cards()
@@ -35,17 +39,17 @@ public class DMScrollViewHelper : MonoBehaviour
         return _scrollRect.content.GetComponentsInChildren<DeathmatchCard>();
     }
 
-    private int Nearest()
+    private int Nearest(int count)
     {
-        var count = Cards().Length;
         return count < 2 ? 0 : Mathf.Clamp(Mathf.RoundToInt(_scrollRect.horizontalNormalizedPosition * (count - 1)), 0, count - 1);
     }
 
-    private void Notify()
+    private void Notify(int count)
     {
-        if (_selected == Nearest())
+        var nearest = Nearest(count);
+        if (_selected == nearest)
             return;
-        _selected = Nearest();
+        _selected = nearest;
         if (SelectionChanged != null)
             SelectionChanged();
     }
@@ -61,7 +65,7 @@ public class DMScrollViewHelper : MonoBehaviour
         if (count < 2)
             return;
         _scrollRect.horizontalNormalizedPosition = Mathf.MoveTowards(_scrollRect.horizontalNormalizedPosition,
-            (float)Nearest() / (count - 1), _scrollSpeed * Time.unscaledDeltaTime);
-        Notify();
+            (float)Nearest(count) / (count - 1), _scrollSpeed * Time.unscaledDeltaTime);
+        Notify(count);
     }
 }
