@@ -1,5 +1,5 @@
-// Host side: the game's first scene, as the engine would load it: the sign-in services and the
-// GDPR consent dialog.
+// Host side: the game's first scene, as the engine would load it: the sign-in services, the
+// reminders' controller and the GDPR consent dialog.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,6 +26,9 @@ public class LoadingScene
 		scene.Services.transform.SetParent(root.transform);
 		var login = scene.Services.AddComponent<PlayFabLogin>();
 		login.CurrentCloudSaverInitializer = scene.Services.AddComponent<CloudSaverInitializer>();
+		var notifications = new GameObject("NotificationController");
+		notifications.transform.SetParent(root.transform);
+		notifications.AddComponent<NotifyController>();
 
 		scene.GdprDialog = Ui.Node("Gdpr", root.transform);
 		var geo = scene.GdprDialog.AddComponent<GeoCountry>();

@@ -17,7 +17,7 @@ public class ReminderTests : GameTest
 	}
 
 	[Fact]
-	public void PausingSchedulesTheReminderWithALocalisedTextAndTheNextStartTakesItBack()
+	public void PausingSchedulesTheReminderWithALocalisedTextAndTheNextStartTakesItBackUntilTheNextPause()
 	{
 		NotifyController.SetNotificationStatic(NotificationType.starterPackInApp, 3600);
 		EngineHost.RunFrame();
@@ -31,7 +31,12 @@ public class ReminderTests : GameTest
 		Assert.InRange(sent.Delay.TotalSeconds, 3590, 3600);
 
 		Restart();
-		Assert.NotNull(NotifyController.GetNotificationStatic(NotificationType.starterPackInApp));
+		LoadingScene.Build();
+		EngineHost.RunFrame();
 		Assert.Contains((int)NotificationType.starterPackInApp, LocalNotification.Cancelled);
+		Assert.Empty(LocalNotification.Scheduled);
+
+		EngineHost.SetPaused(true);
+		Assert.Equal((int)NotificationType.starterPackInApp, Assert.Single(LocalNotification.Scheduled).Id);
 	}
 }

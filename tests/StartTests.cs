@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -34,6 +35,28 @@ public class StartTests : GameTest
 		EngineHost.Click(_menu.Button("ProfileButton"));
 		EngineHost.RunFrame();
 		Assert.StartsWith("Gladiator#", MainMenuScene.FindIn<UnityEngine.UI.Text>(_menu.ActiveWindow, "DisplayName").text);
+	}
+
+	[Fact]
+	public void AStartPaysTheDatedGoldThatIsDueOnceAndSavesIt()
+	{
+		PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
+		var data = GameData.GetGameData();
+		data.AddComplitedNonConsameblePurchase("com.lornemex.gg.start.pack.low");
+		// Bought three days ago: the first two daily rewards are due.
+		data.RewardsByDates = data.RewardsByDates.Select(r => new GameData.GoldRewardByDate(r.Gold, r.Date.AddDays(-2), r.ID)).ToList();
+		data.Save();
+
+		for (var start = 0; start < 2; start++)
+		{
+			Restart();
+			Start();
+			EngineHost.RunSeconds(2f);
+			Assert.NotNull(_menu);
+			GameData.Unload();
+			Assert.Equal(3500 + 2 * 500, GameData.GetGameData().CurrentGold);
+			Assert.Equal(13, GameData.GetGameData().RewardsByDates.Count);
+		}
 	}
 
 	[Fact]
