@@ -178,13 +178,13 @@ public partial class ArenaScene
 		return view;
 	}
 
-	// A result panel: back to the menu, and the next story fight through its boosters window.
+	// A result panel: back to the menu, and the player's next fight.
 	private static Transform EndPanel(string name, bool won)
 	{
 		var panel = Ui.Prefab(name);
 		Ui.Text(panel.transform, "Result", won ? "Victory" : "Defeat");
 		Ui.Button(panel.transform, "Menu", "Menu").onClick.AddListener(() => SceneSwitcher.SwitchScene(PeldaTia.Overseer.Scene.MainMenu));
-		Ui.Button(panel.transform, "NextFight", "Fight").onClick.AddListener(() => BoostersWindow.Show(PlayerDataManagerExtended.StartNextFightStory));
+		Ui.Button(panel.transform, "NextFight", "Fight").onClick.AddListener(PlayerDataManagerExtended.StartNextFight);
 		if (won)
 			Ui.Button(panel.transform, "Replay", "Replay").onClick.AddListener(PlayerDataManagerExtended.StartPreviousFightStory);
 		return panel.transform;

@@ -1,6 +1,5 @@
 // Host side: the main menu's arena (deathmatch) window with its cards, the booster windows shown
-// before a fight, and the home window's story fight button, as the engine would load them.
-using BattleGenerator;
+// before a fight, and the home window's fight button, as the engine would load them.
 using GGBoosters;
 using GladiatorMainMenu;
 using PeldaTia.Game;
@@ -89,17 +88,9 @@ public partial class MainMenuScene
 		return window.GetComponent<RectTransform>();
 	}
 
-	// The home window's fight button: while the battle tutorial is not done (the next-fight box
-	// counts its fights then), the tutorial's next fight; after it, the boosters window and the
-	// next story fight.
+	// The home window's fight button.
 	private static void BuildStoryButton(Transform home)
 	{
-		Ui.Button(home, "FightButton", "Fight").onClick.AddListener(() =>
-		{
-			if (GameData.GetGameData().TutorialProgress == 0)
-				StaticBattleGenerator.Start(new BattleTutorial(-1));
-			else
-				BoostersWindow.Show(PlayerDataManagerExtended.StartNextFightStory);
-		});
+		Ui.Button(home, "FightButton", "Fight").onClick.AddListener(PlayerDataManagerExtended.StartNextFight);
 	}
 }

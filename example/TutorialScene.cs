@@ -56,8 +56,9 @@ public partial class ArenaScene
 		Ui.Set(element.AddComponent<HighlightEffect>(), "highlight", glow.AddComponent<CanvasGroup>());
 	}
 
-	// The tutorial's overlay: the message panel with its button to show the message again, and the
-	// fade with the container a step lifts its element into; and the prefabs the steps load.
+	// The tutorial's overlay, inactive until the controller picks a tutorial: the message panel with
+	// its button to show the message again, and the fade with the container a step lifts its element
+	// into; and the prefabs the steps load.
 	public static TutorialUi TutorialUi(Transform parent)
 	{
 		RegisterTutorialPrefabs();
@@ -70,6 +71,7 @@ public partial class ArenaScene
 		Ui.Set(panel, "showMessageButton", Ui.Button(ui.transform, "ShowMessage"));
 		Ui.Set(panel, "minPanelSize", new Vector2(100f, 40f));
 		Ui.Set(panel, "maxPanelSize", new Vector2(800f, 200f));
+		ui.gameObject.SetActive(false);
 		return ui;
 	}
 

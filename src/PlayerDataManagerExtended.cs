@@ -245,20 +245,31 @@ public class PlayerDataManagerExtended : MonoBehaviour
     }
 
     /// <summary>
-    /// The analytics event is skipped for a null profile, but the lines below still read the
-    /// profile.
+    /// The player's next fight: the battle tutorial's next fight while the tutorial is not done,
+    /// after it the next story fight through the boosters window.
+    /// </summary>
+    public static void StartNextFight()
+    {
+        if (GameData.GetGameData().TutorialProgress == 0)
+            BattleGenerator.StaticBattleGenerator.Start(new BattleGenerator.BattleTutorial(-1));
+        else
+            GGBoosters.BoostersWindow.Show(StartNextFightStory);
+    }
+
+    /// <summary>
+    /// A null profile (no story fight at that index, as when a tutorial fight is replayed) starts
+    /// nothing.
     /// </summary>
     public static void StartStoryBattle(StoryFightProfile profile, bool restarted = false)
     {
-        if (profile != null)
+        if (profile == null)
+            return;
+        CloudSaver.SendCustomEventHistory("start_story_fight", new Dictionary<string, object>()
         {
-            CloudSaver.SendCustomEventHistory("start_story_fight", new Dictionary<string, object>()
             {
-                {
-                    "profile_id", profile.Id
-                }
-            });
-        }
+                "profile_id", profile.Id
+            }
+        });
 
         // More than one deathmatch enemy means a free-for-all with the player in slot 0. Otherwise
         // it is a team fight.

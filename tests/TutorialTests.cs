@@ -89,7 +89,7 @@ public class TutorialTests : BattleTest
 	}
 
 	[Fact]
-	public void TheFirstTutorialFightShowsTheComicThenTeachesAndEndsInATutorialWin()
+	public void TheFirstTutorialFightShowsTheComicThenTeachesAndEndsInATutorialWinThatLeadsToTheNextOne()
 	{
 		EngineHost.Click(Menu().Button("FightButton"));
 		EngineHost.RunFrames(2);
@@ -132,7 +132,11 @@ public class TutorialTests : BattleTest
 		Assert.True(Result.IsPlayerAlive);
 		Assert.True(PlayerDataManager.IsCompletedTutorial(9000));
 		Assert.Equal(0, GameData.GetGameData().TutorialProgress);
-		Assert.NotNull(Panel("VictoryPanel"));
+		var victory = Panel("VictoryPanel");
+		EngineHost.Click(ArenaScene.Button(victory, "Replay"));
+		EngineHost.Click(ArenaScene.Button(victory, "NextFight"));
+		EngineHost.RunFrames(2);
+		Assert.Equal(9001, Arena.Tutorial.TutorialProfile.Id);
 	}
 
 	[Fact]
@@ -207,6 +211,8 @@ public class MenuTutorialTests : GameTest
 	[Fact]
 	public void TheMenuTutorialLeadsToTheShopsSwordAndResumesWhereItWasAfterARestart()
 	{
+		// The first-open offer, bought before the tutorial, grants swords of its own.
+		GameData.GetGameData().AddComplitedNonConsameblePurchase("com.lornemex.gg.start.pack.low");
 		var menu = NewPlayersMenu();
 		var shop = MainMenuScene.FindIn<Button>(menu.Root.transform, "ShopButton");
 		Assert.Equal("Open the shop.", Message(menu).text);
@@ -236,6 +242,16 @@ public class MenuTutorialTests : GameTest
 		Assert.False(PlayerPrefs.HasKey(MenuTutorialController.savedTutorialDataKey));
 		Assert.Null(Object.FindObjectOfType<TutorialUi>());
 		Assert.False(menu.Manager.DisableBack);
+	}
+
+	[Fact]
+	public void AfterTheTutorialsTheMenuShowsNoTutorialOverlay()
+	{
+		GameData.GetGameData().TutorialProgress = 1;
+		var menu = NewPlayersMenu();
+
+		Assert.False(MainMenuScene.FindIn<Button>(menu.Root.transform, "ShowMessage").gameObject.activeInHierarchy);
+		Assert.False(Message(menu).gameObject.activeInHierarchy);
 	}
 
 	[Fact]
