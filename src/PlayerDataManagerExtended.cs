@@ -264,12 +264,15 @@ public class PlayerDataManagerExtended : MonoBehaviour
     {
         if (profile == null)
             return;
-        CloudSaver.SendCustomEventHistory("start_story_fight", new Dictionary<string, object>()
+        if (profile != null)
         {
+            CloudSaver.SendCustomEventHistory("start_story_fight", new Dictionary<string, object>()
             {
-                "profile_id", profile.Id
-            }
-        });
+                {
+                    "profile_id", profile.Id
+                }
+            });
+        }
 
         // More than one deathmatch enemy means a free-for-all with the player in slot 0. Otherwise
         // it is a team fight.
