@@ -42,7 +42,7 @@ public partial class MainMenuScene
 		Ui.Set(settings, "_backButton", Ui.Button(window.transform, "Back"));
 		Ui.Set(settings, "startDmButton", Ui.Button(window.transform, "Start", "Fight"));
 		var buy = Ui.Button(window.transform, "Buy", "Buy gold");
-		Ui.Set(buy.gameObject.AddComponent<ShowMenuWindowBtn>(), "_windowPrefub", InAppStoreWindow);
+		Ui.Set(buy.gameObject.AddComponent<BtnShowSpecPackes>(), "_specPackPrefub", InAppStoreWindow.gameObject);
 		Ui.Set(settings, "buyButton", buy);
 		Ui.Set(settings, "adsPassButton", Ui.Button(window.transform, "AdsPass", "Fight for an ad"));
 		Ui.Set(settings, "_flagAnimator", Ui.Add<Animator>(window.transform, "Flag"));

@@ -63,6 +63,8 @@ public partial class MainMenuScene
 		Ui.Set(remote, "arenaPanel", scene.ArenaWindow);
 		Ui.Set(remote, "tournamentPanel", scene.TournamentWindow);
 		Ui.Set(remote, "achievementPanel", scene.ProfileWindow);
+		Ui.Set(remote, "shopPanel", scene.ShopWindow);
+		Ui.Set(remote, "storyPanel", scene.HomeWindow);
 
 		var header = Ui.Node("Header", root.transform);
 		scene.Title = Ui.Text(header.transform, "Title");
@@ -158,7 +160,7 @@ public partial class MainMenuScene
 			Product(element, products[i]);
 			elements.Add(Activator.CreateInstance(touple, types[i], element));
 		}
-		offers.AddComponent<InAppsManager>();
+		Ui.Button(offers.transform, "Close").onClick.AddListener(offers.AddComponent<InAppsManager>().Close);
 		SpecialOffersWindow = offers.GetComponent<RectTransform>();
 		BuildStoreWindows();
 		ArenaWindow = ArenaWindowPrefab();

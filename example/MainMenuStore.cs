@@ -120,6 +120,7 @@ public partial class MainMenuScene
 			groups.Add(group);
 		}
 		Ui.Set(manager, "deficitText", Ui.Text(store.transform, "Deficit"));
+		Ui.Button(store.transform, "Close").onClick.AddListener(manager.Close);
 		return store.GetComponent<RectTransform>();
 	}
 

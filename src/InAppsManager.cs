@@ -52,9 +52,15 @@ public class InAppsManager : MonoBehaviour
 		OnEndManager?.Invoke();
 	}
 
+	// A store shown as the menu's window, or in one of its tabs, goes back to the window before it;
+	// one opened over a window is destroyed.
 	public void Close()
 	{
-		Destroy(gameObject);
+		var menu = GladiatorMainMenu.MainMenuManager.Inst;
+		if (menu != null && menu.ActiveWindow != null && transform.IsChildOf(menu.ActiveWindow))
+			menu.ShowPrevWindow();
+		else
+			Destroy(gameObject);
 	}
 
 	private void OnPurchaseComplete(Product product)

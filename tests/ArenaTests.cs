@@ -50,6 +50,24 @@ public class ArenaTests : BattleTest
 	}
 
 	[Fact]
+	public void BuyOpensTheStoreOverTheLobbyWithTheMissingGoldAndItsCloseButtonLeavesTheLobby()
+	{
+		var menu = ArenaWindow(5);
+		var lobby = menu.ActiveWindow;
+
+		EngineHost.Click(menu.Button("Buy"));
+		EngineHost.RunFrame();
+		Assert.NotNull(InAppsManager.Instance);
+		Assert.Equal(5, InAppsManager.difficitGold);
+		Assert.Equal(lobby, menu.ActiveWindow);
+
+		EngineHost.Click(InAppsManager.Instance.transform.Find("Close").gameObject);
+		EngineHost.RunFrame();
+		Assert.Null(InAppsManager.Instance);
+		Assert.Equal(lobby, menu.ActiveWindow);
+	}
+
+	[Fact]
 	public void WithoutGoldTheFirstArenaStartsForAnAdWithoutBetOrBoosters()
 	{
 		var menu = ArenaWindow(0);

@@ -26,9 +26,10 @@ public class InAppStoreTests : GameTest
 		EngineHost.RunFrames(2);
 		Assert.Equal(0, GameData.GetGameData().CurrentGold);
 
-		EngineHost.Click(menu.MenuButton);
+		EngineHost.Click(Product(menu, "Close"));
 		EngineHost.RunFrame();
 		Assert.Null(InAppsManager.Instance);
+		Assert.Equal("Gladiator", menu.Title.text);
 		Assert.Equal("open close", events);
 	}
 

@@ -39,7 +39,7 @@ public class MenuServiceTests : GameTest
 	}
 
 	[Fact]
-	public void APushTokenIsRegisteredAndAMessageOpensItsScreen()
+	public void APushTokenIsRegisteredAndEachMessageOpensItsScreen()
 	{
 		var menu = SignedInMenu();
 
@@ -50,6 +50,14 @@ public class MenuServiceTests : GameTest
 
 		Assert.Equal("token-1", PlayFabStandIn.GetPushToken(Me));
 		Assert.Equal("Arena", menu.Title.text);
+
+		FirebaseMessaging.HostRaiseMessage(new Dictionary<string, string> { { "screen", "shop_special" } });
+		EngineHost.RunFrame();
+		Assert.NotNull(menu.ActiveWindow.GetComponent<ShopV2TabPanel>());
+		Assert.NotNull(menu.ActiveWindow.GetComponentInChildren<GladiatorMainMenu.SpecialInAppsWindow>());
+		FirebaseMessaging.HostRaiseMessage(new Dictionary<string, string> { { "screen", "story" } });
+		EngineHost.RunFrame();
+		Assert.Equal(menu.HomeWindow, GladiatorMainMenu.MainMenuManager.WindowPrefubsStack.Peek());
 	}
 
 	[Fact]
