@@ -103,8 +103,9 @@ public class PlayerDataManagerExtended : MonoBehaviour
     }
 
     /// <summary>
-    /// Grants a leaderboard reward for each finished tournament entry, one that is not the current
-    /// tournament or whose current tournament has ended with the next not yet scheduled.
+    /// Grants a leaderboard reward for each finished tournament entry: one whose tournament (the
+    /// announced one of its id, else the chosen one) runs another period, or has ended with the
+    /// next not yet scheduled.
     /// </summary>
     public static void CheckRewardTournament()
     {
@@ -116,10 +117,12 @@ public class PlayerDataManagerExtended : MonoBehaviour
             if (tournamentProgress.IndexTournament >= 7 && tournamentProgress.CountPoint > 0 &&
                 tournamentProgress.LeaderBoardIndex > 0 && tournamentProgress.TournamentId > 0)
             {
+                AvailableTournamentModel tournament = PlayerDataManager.GetAllAvailableTournamentModels()
+                    .Find(t => t.TournamentId == tournamentProgress.TournamentId) ?? PlayerDataManager.AvailableTournament;
                 if (tournamentProgress.IndexTournament !=
-                    PlayerDataManager.AvailableTournament.TournamentIndex ||
-                    PlayerDataManager.AvailableTournamentTimeLeft() < 1 &&
-                    PlayerDataManager.NextTournamentWillStartIn() < 1)
+                    tournament.TournamentIndex ||
+                    PlayerDataManager.AvailableTournamentTimeLeft(tournament) < 1 &&
+                    PlayerDataManager.NextTournamentWillStartIn(tournament) < 1)
                 {
                     GetPositionLeaderBoard(tournamentProgress.TournamentSettingsProfile
                         .TournamentSettingsModel.LeaderBoardName, tournamentProgress.LeaderBoardIndex, 

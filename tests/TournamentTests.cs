@@ -226,6 +226,38 @@ public class TournamentTests : BattleTest
 	}
 
 	[Fact]
+	public void PointsInARunningTournamentStayWhileAnotherIsChosenAndArePaidOnceItsPeriodEnds()
+	{
+		for (var v = 0; v < 3; v++)
+			PlayFabStandIn.ResetStatistic("TournamentDaily");
+		var menu = SignedIn();
+		EngineHost.RunUntil(() => PeldaTia.Framework.Systems.EventsSchedule.Tournaments.Count > 0);
+		var daily = PlayerDataManager.GetAllAvailableTournamentModels()[0];
+		PlayerDataManager.GetCurrentTournamentUser(daily).CountPoint = 1;
+		PlayerDataManager.SaveProgress();
+		EngineHost.Click(menu.Button("TournamentButton"));
+		EngineHost.RunFrames(2);
+		EngineHost.Click(ArenaScene.Button(Cards(menu)[1], "Open"));
+		EngineHost.RunSeconds(3f);
+
+		Assert.Equal(4001, PlayerDataManager.GetProfileTournament().Id);
+		Assert.Equal(1, PlayerDataManager.GetCurrentTournamentUser(daily).CountPoint);
+		Assert.Equal(0, GameData.GetGameData().CurrentGold);
+		Restart();
+		Scenes.Load();
+		SignedIn();
+		EngineHost.RunSeconds(3f);
+		daily = PlayerDataManager.GetAllAvailableTournamentModels()[0];
+		Assert.Equal(1, PlayerDataManager.GetCurrentTournamentUser(daily).CountPoint);
+
+		daily.EndTime = System.DateTimeOffset.UtcNow.AddMinutes(-1).ToUnixTimeSeconds();
+		EngineHost.RunSeconds(3f);
+		Assert.Equal(5000, GameData.GetGameData().CurrentGold);
+		EngineHost.RunSeconds(3f);
+		Assert.Equal(5000, GameData.GetGameData().CurrentGold);
+	}
+
+	[Fact]
 	public void AFinishedArenaSeasonPaysAtSignInAndTheRunningOneKeepsItsGlory()
 	{
 		var board = "ArenaGloryLeaderboard";
