@@ -101,6 +101,7 @@ public class TutorialTests : BattleTest
 		var camera = Arena.Root.GetComponentInChildren<Camera>();
 		Assert.False(camera.enabled);
 		Assert.False(Canvas.GetComponent<Canvas>().enabled);
+		Assert.True(comics.GetComponent<Canvas>().enabled);
 		EngineHost.Click(comics.Find("Next"));
 		Assert.False(comics.Find("Frame0").gameObject.activeSelf);
 		Assert.True(comics.Find("Frame1").gameObject.activeSelf);

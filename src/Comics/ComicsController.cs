@@ -88,8 +88,8 @@ namespace Comics
 
         private void AddBehaviourInDisabled(Behaviour behaviour)
         {
-            // Skips the cutscene's own descendants so its camera, audio and canvas stay on.
-            for (Transform i = behaviour.transform.parent; i != null; i = i.parent)
+            // Skips the cutscene itself and its descendants so its camera, audio and canvas stay on.
+            for (Transform i = behaviour.transform; i != null; i = i.parent)
             {
                 if (i == transform)
                 {
