@@ -80,6 +80,7 @@ namespace Comics
                 Finish();
                 return;
             }
+            currentFrameIndex = 0;
             for (int i = 0; i < frames.Length; i++)
             {
                 frames[i].gameObject.SetActive(i == 0);
