@@ -235,8 +235,7 @@ public partial class DMSettings : MonoBehaviour
                 enduranceBooster.BoosterProfile.BoosterModel.GetBoostValue(playerChar.MaxEndurence);
         }
 
-        // This armor loop reads EnduranceBooster boosters, the same list as the loop above.
-        foreach (var armorBooster in PlayerDataManager.GetBoosterProperty(BoosterType.EnduranceBooster))
+        foreach (var armorBooster in PlayerDataManager.GetBoosterProperty(BoosterType.Armor))
         {
             playerChar.MaxPassiveBlock = armorBooster.BoosterProfile.BoosterModel.GetBoostValue(playerChar.MaxPassiveBlock);
         }

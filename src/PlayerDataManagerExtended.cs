@@ -284,8 +284,8 @@ public class PlayerDataManagerExtended : MonoBehaviour
             HumanCharacter[] arrayHum = new HumanCharacter[profile.StoryFightModel.EnemiesDeathMatch.Count + 1];
 
             arrayHum[0] = DressingRoom.GetCopyMainCharacter();
-            // Boosters are applied in sequence, each to the value already boosted. Energy boosters
-            // raise both endurance and passive block. Mana boosters go to the battle itself.
+            // Boosters are applied in sequence, each to the value already boosted. Armor boosters
+            // raise the passive block. Mana boosters go to the battle itself.
             foreach (var booster in PlayerDataManager.GetBoosterProperty(BoosterType.Resistance))
             {
                 arrayHum[0].MaxSterngth = booster.BoosterProfile.BoosterModel.GetBoostValue(arrayHum[0].MaxSterngth);
@@ -301,7 +301,7 @@ public class PlayerDataManagerExtended : MonoBehaviour
                 arrayHum[0].MaxEndurence = booster.BoosterProfile.BoosterModel.GetBoostValue(arrayHum[0].MaxEndurence);
             }
             
-            foreach (var booster in PlayerDataManager.GetBoosterProperty(BoosterType.Energy))
+            foreach (var booster in PlayerDataManager.GetBoosterProperty(BoosterType.Armor))
             {
                 arrayHum[0].MaxPassiveBlock = booster.BoosterProfile.BoosterModel.GetBoostValue(arrayHum[0].MaxPassiveBlock);
             }
@@ -341,7 +341,7 @@ public class PlayerDataManagerExtended : MonoBehaviour
                 arrayHumArray[0][0].MaxEndurence = booster.BoosterProfile.BoosterModel.GetBoostValue(arrayHumArray[0][0].MaxEndurence);
             }
             
-            foreach (var booster in PlayerDataManager.GetBoosterProperty(BoosterType.Energy))
+            foreach (var booster in PlayerDataManager.GetBoosterProperty(BoosterType.Armor))
             {
                 arrayHumArray[0][0].MaxPassiveBlock = booster.BoosterProfile.BoosterModel.GetBoostValue(arrayHumArray[0][0].MaxPassiveBlock);
             }

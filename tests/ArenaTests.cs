@@ -2,6 +2,10 @@ using System.Linq;
 using BattleGenerator;
 using DZ_RPG_Engine;
 using GGBoosters;
+using Game.Framework.Systems;
+using PeldaTia;
+using PeldaTia.Framework.Data.Profiles;
+using PeldaTia.Framework.Data.Profiles.Items;
 using TPC_Controller;
 using UnityEngine;
 using Xunit;
@@ -29,6 +33,19 @@ public class ArenaTests : BattleTest
 		Assert.Equal(5 + 5, Glory);
 		Assert.NotNull(Panel("VictoryPanel"));
 		Assert.False(Arena.Controls.activeSelf);
+	}
+
+	[Fact]
+	public void AnArmorBoosterRaisesThePassiveBlockAndAnEnduranceBoosterTheEndurance()
+	{
+		PlayerDataManager.AddBooster(EntityProfilesDb.GetProfile(2007) as BoosterProfile, RewardSource.Battle);
+		PlayerDataManager.AddBooster(EntityProfilesDb.GetProfile(2002) as BoosterProfile, RewardSource.Battle);
+
+		StartArenaFight();
+
+		var player = (StaticBattleGenerator.CurrentBattleParams as BattleSPDeathMatch).Warriors[0];
+		Assert.Equal(1f, player.MaxPassiveBlock, 3);
+		Assert.Equal(12f, player.MaxEndurence, 3);
 	}
 
 	[Fact]

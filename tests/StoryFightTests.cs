@@ -14,6 +14,7 @@ public class StoryFightTests : BattleTest
 	public void TheFightButtonStartsTheNextStoryFightWithThePlayerBoosted()
 	{
 		PlayerDataManager.AddBooster(EntityProfilesDb.GetProfile(2001) as BoosterProfile, RewardSource.Battle);
+		PlayerDataManager.AddBooster(EntityProfilesDb.GetProfile(2007) as BoosterProfile, RewardSource.Battle);
 
 		StoryFight(0);
 
@@ -22,6 +23,7 @@ public class StoryFightTests : BattleTest
 		Assert.Equal("Arena1", Arena.Root.name);
 		Assert.Equal(new[] { null, "Thief", "Thief" }, battle.Warriors.Select(w => w.Name));
 		Assert.Equal(12f, battle.Warriors[0].MaxHealth, 3);
+		Assert.Equal(1f, battle.Warriors[0].MaxPassiveBlock, 3);
 	}
 
 	[Fact]
