@@ -275,7 +275,7 @@ public partial class DMSettings : MonoBehaviour
             buyButton.gameObject.SetActive(true);
 
             var adsIsAvailable =
-                AdsManager.Instance.IsReadyRewardedVideo(UnityPlacementIDs.rewardedVideo);
+                AdsManager.Instance.IsReadyRewardedVideo(UnityPlacementIDs.noMoneyDM);
 
             adsPassButton.gameObject.SetActive(adsIsAvailable && SelectedArena.Config.ArenaId == 0);
         }
