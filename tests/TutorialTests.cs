@@ -167,6 +167,18 @@ public class TutorialTests : BattleTest
 	}
 
 	[Fact]
+	public void InTheLastTutorialFightTheOpponentComesUpToAPlayerWhoWaits()
+	{
+		PlayerDataManager.SetCompeletedTutorial(9000, true);
+		PlayerDataManager.SetCompeletedTutorial(9001, true);
+		StaticBattleGenerator.Start(new BattleTutorial(-1));
+		EngineHost.RunFrames(2);
+		Assert.StartsWith("Your opponent", Message);
+
+		Assert.True(EngineHost.RunUntil(() => Message.StartsWith("Swipe"), 30 * 20));
+	}
+
+	[Fact]
 	public void TheLastTutorialFightTeachesDodgeAndHeavyBlowAndMarksTheTutorialDone()
 	{
 		PlayerDataManager.SetCompeletedTutorial(9000, true);

@@ -41,9 +41,9 @@ namespace NorvoLor
         private void SetOpponentMovePoint()
         {
             var moveJob = new MoveToPointAIJob();
-            // Aims one unit outside the finish radius, 6 units from the player along the current
-            // line; e.g. an opponent 10 units away is sent to 6 units away.
-            moveJob.Point = gw.ObjTransform.position + (opponent.ObjTransform.position - gw.ObjTransform.position).normalized * (minDistance + 1f);
+            // Aims one unit inside the finish radius, 4 units from the player along the current
+            // line; e.g. an opponent 10 units away is sent to 4 units away.
+            moveJob.Point = gw.ObjTransform.position + (opponent.ObjTransform.position - gw.ObjTransform.position).normalized * (minDistance - 1f);
             opponentAi._aiController.ActiveJob = moveJob;
         }
 
