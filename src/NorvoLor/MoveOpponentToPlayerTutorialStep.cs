@@ -25,14 +25,14 @@ namespace NorvoLor
         {
             base.Update(deltaTime);
 
+            if(gw == null || opponent == null)
+                return;
+
             if (Time.time > nextUpdate)
             {
                 SetOpponentMovePoint();
                 nextUpdate = Time.time + commandUpdateRate;
             }
-
-            if(gw == null || opponent == null)
-                return;
 
             if (((gw.ObjTransform.position - opponent.ObjTransform.position).magnitude) < minDistance)
                 CompleteStep();
