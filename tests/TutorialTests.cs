@@ -119,9 +119,11 @@ public class TutorialTests : BattleTest
 		Assert.True(Object.FindObjectOfType<KickActivator>().disableKick);
 		Assert.True(Object.FindObjectOfType<PowerAndSimpleAttackButton>().disablePowerAttack);
 
+		((RectTransform)Arena.AttackButton.transform).pivot = new Vector2(0f, 1f);
 		Play("Tap the attack button");
 		Assert.Equal(0.5f, Time.timeScale);
 		Assert.Equal("Fade", Arena.AttackButton.transform.parent.name);
+		Assert.Equal(new Vector2(0f, 1f), ((RectTransform)Arena.Controls.transform.Find("Dummy element")).pivot);
 		Assert.NotNull(Arena.AttackButton.GetComponentInChildren<ButtonClickHint>());
 		Play("Endurance comes back");
 		Assert.Equal(1f, Time.timeScale);

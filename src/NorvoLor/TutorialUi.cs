@@ -56,6 +56,7 @@ namespace NorvoLor
             dummyRect.localScale = element.localScale;
             dummyRect.anchorMin = element.anchorMin;
             dummyRect.anchorMax = element.anchorMax;
+            dummyRect.pivot = element.pivot;
             dummyRect.anchoredPosition = element.anchoredPosition;
             dummyRect.sizeDelta = element.sizeDelta;
 
