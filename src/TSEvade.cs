@@ -63,8 +63,9 @@ public class TSEvade : TutorialStep
         MessagesManager.ShowMessage(XLocalization.Get("tutorial01"));
 
         _joystickSwipeHintInstance = Instantiate(_joystickSwipeHintPrefab, FindObjectOfType<Canvas>().transform);
-        // Index 1 skips the joystick's own RectTransform and targets its first child.
-        _joystickSwipeHintInstance.Target = _blockJoystick.GetComponentsInChildren<RectTransform>()[1];
+        // Index 1 skips the joystick's own RectTransform and targets its first child; the joystick
+        // is still hidden here, so inactive ones are included.
+        _joystickSwipeHintInstance.Target = _blockJoystick.GetComponentsInChildren<RectTransform>(true)[1];
 
         _blockJoystick.gameObject.SetActive(true);
     }

@@ -321,4 +321,33 @@ public class OlderTutorialStepTests : GameTest
 		Assert.Null(Object.FindObjectOfType<ButtonClickHint>());
 		Assert.Null(GameObject.Find(MessagesManager.MessageName));
 	}
+
+	[Fact]
+	public void TheOlderDodgeStepShowsTheHiddenJoystickWithItsHintAndEndsWithTheSwipe()
+	{
+		Scenes.Load();
+		StaticBattleGenerator.Start(new BattleTutorial(-1));
+		EngineHost.RunFrames(2);
+		var joystick = Scenes.Arena.MoveJoystick;
+		joystick.SetActive(false);
+		Build<TutorialInitializer>("Initializer", t => t.MoveJoystick = joystick);
+		var hint = Ui.Prefab("SwipeHint");
+		hint.AddComponent<JoystickSwipeHint>();
+		Ui.Add<Animator>(hint.transform, "Finger");
+		Build<TSEvade>("Step", s =>
+		{
+			SetField(s, "_joystickSwipeHintPrefab", hint.GetComponent<JoystickSwipeHint>());
+			s.gameObject.AddComponent<DZTimeScale.TimeScaleLimitContainer>().enabled = false;
+		});
+
+		EngineHost.RunUntil(() => joystick.activeSelf, 30 * 5);
+		Assert.True(joystick.activeSelf);
+		Assert.Equal(joystick.transform.Find("Stick"), Object.FindObjectOfType<JoystickSwipeHint>().Target);
+		Assert.Equal("Swipe the joystick sideways to dodge!", GameObject.Find(MessagesManager.MessageName).GetComponentInChildren<Text>().text);
+
+		EngineHost.SetAxis("Horizontal", 1f);
+		EngineHost.RunFrame();
+		Assert.False(joystick.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+	}
 }
