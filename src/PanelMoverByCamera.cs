@@ -42,9 +42,9 @@ public class PanelMoverByCamera : MonoBehaviour
     {
         if (_cam == null || _panel == null) return;
 
-        // eulerAngles.y wraps between 0 and 360, so crossing that point gives a jump of about 360
-        // in one step, which the clamp then limits.
-        var mDeg = _cam.transform.eulerAngles.y - _camPrevAngle;
+        // eulerAngles.y wraps between 0 and 360, so the change is taken as the shortest angle
+        // between the two, and crossing that point moves the panel by the turn alone.
+        var mDeg = Mathf.DeltaAngle(_camPrevAngle, _cam.transform.eulerAngles.y);
         _camPrevAngle = _cam.transform.eulerAngles.y;
 
         _prevCameraForward = _cam.transform.forward;

@@ -50,6 +50,10 @@ public class SmallComponentTests : GameTest
 		Assert.InRange(panel.anchoredPosition.x, 19.9f, 20.1f);
 		Assert.Equal(1, point.transform.childCount);
 
+		camera.transform.Rotate(Vector3.up, -40f);
+		EngineHost.RunFrames(3);
+		Assert.InRange(panel.anchoredPosition.x, -20.1f, -19.9f);
+
 		point.gameObject.SetActive(false);
 		EngineHost.RunFrame();
 		Assert.Equal(0, point.transform.childCount);
