@@ -48,7 +48,7 @@ public class CharacterParamsCard : UnityEngine.MonoBehaviour
         // OnCancelEvent through this instance.
         Instance = this;
         _totalText.text = string.Empty + _totalGold;
-        _residue = GameData.GetGameData().CurrentGold;
+        _residue = GameData.GetGameData().CurrentGold - _totalGold;
         _healthCounterText.gameObject.SetActive(false);
         _strengthCounterText.gameObject.SetActive(false);
         _enduranceCounterText.gameObject.SetActive(false);

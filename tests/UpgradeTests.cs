@@ -35,6 +35,25 @@ public class UpgradeTests : GameTest
 	}
 
 	[Fact]
+	public void AWindowHiddenAndShownAgainStillCountsThePendingGold()
+	{
+		GameData.GetGameData().CurrentGold = 250;
+		GameData.GetGameData().Save();
+		var window = OpenUpgrades(Menu());
+		EngineHost.Click(window.Find("Health").gameObject);
+		EngineHost.RunFrame();
+
+		window.gameObject.SetActive(false);
+		window.gameObject.SetActive(true);
+		EngineHost.RunFrame();
+		EngineHost.Click(window.Find("Health").gameObject);
+		EngineHost.RunFrame();
+
+		Assert.True(window.Find("GoldPanel").gameObject.activeSelf);
+		Assert.Equal("50", window.Find("GoldPanel/Amount").GetComponent<Text>().text);
+	}
+
+	[Fact]
 	public void CancelPutsThePendingStepsBack()
 	{
 		GameData.GetGameData().CurrentGold = 1000;
