@@ -132,25 +132,25 @@ public class CharacterParamsCard : UnityEngine.MonoBehaviour
 
     /// <summary>
     /// Character stats already include the pending steps. Each loop reports one analytics event per
-    /// step, counting down from the newest step.
+    /// step, with the level that step reached, oldest step first.
     /// </summary>
     public void ConfirmPurchaseStat()
     {
         for (int i = _healthCounter; i > 0; i--)
         {
-            // Example: MaxHealth 15 with 2 pending steps sends Upgrade_HP_12 then Upgrade_HP_13.
-            MediatorUnityAnalytics.SendEvent("Upgrade_HP_" + (GameData.GetGameData().MainCharacter.MaxHealth - i - 1), AnalyticEventOnBtnUp.dictionryForAnalityc);
+            // Example: MaxHealth 15 with 2 pending steps sends Upgrade_HP_14 then Upgrade_HP_15.
+            MediatorUnityAnalytics.SendEvent("Upgrade_HP_" + (GameData.GetGameData().MainCharacter.MaxHealth - i + 1), AnalyticEventOnBtnUp.dictionryForAnalityc);
         }
 
 
         for (int i = _strengthCounter; i > 0; i--)
         {
-            MediatorUnityAnalytics.SendEvent("Upgrade_ST_" + (GameData.GetGameData().MainCharacter.MaxSterngth - i - 1), AnalyticEventOnBtnUp.dictionryForAnalityc);
+            MediatorUnityAnalytics.SendEvent("Upgrade_ST_" + (GameData.GetGameData().MainCharacter.MaxSterngth - i + 1), AnalyticEventOnBtnUp.dictionryForAnalityc);
         }
 
         for (int i = _enduranceCounter; i > 0; i--)
         {
-            MediatorUnityAnalytics.SendEvent("Upgrade_EN_" + (GameData.GetGameData().MainCharacter.MaxEndurence - i - 1), AnalyticEventOnBtnUp.dictionryForAnalityc);
+            MediatorUnityAnalytics.SendEvent("Upgrade_EN_" + (GameData.GetGameData().MainCharacter.MaxEndurence - i + 1), AnalyticEventOnBtnUp.dictionryForAnalityc);
         }
 
         _healthCounter = 0;
