@@ -107,6 +107,10 @@ public class DeathmatchCard : MonoBehaviour
 			_hintText.gameObject.SetActive(true);
 			_hintText.text = XLocalization.Get("DMCardBuyButtonHint");
 		}
+		else
+		{
+			_hintText.gameObject.SetActive(false);
+		}
 
 		//блокировка арены
 		if (PlayerDataManager.GetCurrentArenaProgressProperty().CountPoint >= _config.NeedGlory)
