@@ -27,23 +27,21 @@ public class DurationTournamentTimerText : MonoBehaviour
     }
 
     /// <summary>
-    /// Above one day shows "d h m", above one hour "h m", otherwise "mm:ss". For example, 90061
+    /// From one day shows "d h m", from one hour "h m", otherwise "mm:ss". For example, 90061
     /// seconds gives 1 day 1 hour 1 minute.
     /// </summary>
     private string ConvertToString(int seconds)
     {
         var timeSpan = new TimeSpan(0,0,seconds);
         
-        // The test is strictly greater, so exactly 24 hours falls to the hour branch, where Hours
-        // is 0.
-        if (timeSpan.TotalDays > 1)
+        if (timeSpan.TotalDays >= 1)
         {
             return $"{timeSpan.Days}{XLocalization.Get("Tournament@time@day")} " +
                 $"{timeSpan.Hours}{XLocalization.Get("Tournament@time@hour")} " +
                 $"{timeSpan.Minutes}{XLocalization.Get("Tournament@time@min")}";
         }
         
-        if (timeSpan.TotalHours > 1)
+        if (timeSpan.TotalHours >= 1)
         {
             return $"{timeSpan.Hours}{XLocalization.Get("Tournament@time@hour")} " +
                 $"{timeSpan.Minutes}{XLocalization.Get("Tournament@time@min")}";

@@ -403,10 +403,10 @@ namespace Game.Framework.Systems
 		public static string ConvertToString(int seconds)
 		{
 			var span = TimeSpan.FromSeconds(Math.Max(seconds, 0));
-			if (span.TotalDays > 1)
+			if (span.TotalDays >= 1)
 				return span.Days + XLocalization.Get("Tournament@time@day") + " " + span.Hours + XLocalization.Get("Tournament@time@hour") + " "
 					+ span.Minutes + XLocalization.Get("Tournament@time@min");
-			if (span.TotalHours > 1)
+			if (span.TotalHours >= 1)
 				return span.Hours + XLocalization.Get("Tournament@time@hour") + " " + span.Minutes + XLocalization.Get("Tournament@time@min");
 			return string.Format("{0:00}:{1:00}", span.Minutes, span.Seconds);
 		}
