@@ -269,6 +269,7 @@ namespace GladiatorMainMenu
         private void LoadEnemies()
         {
             loadingEnemies = true;
+            UpdateLoadingPanel();
             PlayerDataManager.GetCurrentTournamentEnemy(OnEnemiesLoaded);
         }
 
