@@ -38,12 +38,11 @@ namespace GladiatorMainMenu {
                         // day 1 h 1 min.
                         TimeSpan span = new TimeSpan(0, 0, (int)nextIn);
                         string message = XLocalization.Get("Arena@willstartsoon");
-                        // The thresholds are strict, so exactly 24 h prints no day part, and hours
-                        // of 1 or less print no hour part.
-                        if (span.TotalDays > 1)
+                        // From 24 h a day part prints, and from 1 h an hour part.
+                        if (span.TotalDays >= 1)
                             message += $" {span.Days}{XLocalization.Get("Tournament@time@day")}";
 
-                        if (span.TotalHours > 1)
+                        if (span.TotalHours >= 1)
                             message += $" {span.Hours}{XLocalization.Get("Tournament@time@hour")}";
 
                         // TotalMinutes is positive whenever nextIn is positive, so the minutes

@@ -41,14 +41,13 @@ namespace GladiatorMainMenu {
                 else {
                     double nextIn = PlayerDataManager.NextTournamentWillStartIn();
                     if (nextIn > 0) {
-                        // Example: 3700 seconds gives 1 h 1 min. 3600 gives only "0 min"-style
-                        // text plus the minutes, because the hour test is strict.
+                        // Example: 3700 seconds gives 1 h 1 min, and 3600 gives 1 h 0 min.
                         TimeSpan span = new TimeSpan(0, 0, (int)nextIn);
                         string message = XLocalization.Get("Tournament@willstartsoon");
-                        if (span.TotalDays > 1)
+                        if (span.TotalDays >= 1)
                             message += $" {span.Days}{XLocalization.Get("Tournament@time@day")}";
 
-                        if (span.TotalHours > 1)
+                        if (span.TotalHours >= 1)
                             message += $" {span.Hours}{XLocalization.Get("Tournament@time@hour")}";
 
                         // Always true when nextIn is positive, so a minutes part is always
