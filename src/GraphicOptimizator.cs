@@ -92,6 +92,7 @@ public class GraphicOptimizator : MonoBehaviour
                 hideObject.SetActive(true);
             }
         }
+        _hidedObjects.Clear();
 
         if (_dirLight != null && _disableShadows)
         {
