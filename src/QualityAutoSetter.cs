@@ -23,9 +23,9 @@ public class QualityAutoSetter : MonoBehaviour
 
     private void OnQualityChanged(int index)
     {
-        // Anything below -1 falls to -1 and so to the automatic choice; the upper bound is the
-        // count of levels, not the last index.
-        index = Mathf.Clamp(index, -1, QualitySettings.names.Length);
+        // Anything below -1 falls to -1 and so to the automatic choice; anything past the last
+        // level falls to the last level.
+        index = Mathf.Clamp(index, -1, QualitySettings.names.Length - 1);
 
         if (index >= 0)
         {
