@@ -35,11 +35,10 @@ public class SelectTournamentCard : MonoBehaviour
 						AllreadyHaveAllItems = false;
 					}
 				}
-				// The dialog always shows the first required item, even when that item is owned
-				// and a later one is missing.
+				// The dialog shows the first required item that the player does not own.
 				if (!AllreadyHaveAllItems){
 					var num3 = availableTournament.TournamentSettingsProfile.TournamentSettingsModel
-						.RequiredItemIds[0];
+						.RequiredItemIds.Find(id => !PlayerDataManager.IsPurchasingItem(id));
 					var profile = EntityProfilesDb.GetProfile(num3);
 					MessagesManager.ShowDialog(XLocalization.Get("need@item"),
 						XLocalization.Get(profile.Description),
