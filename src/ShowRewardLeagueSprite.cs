@@ -46,7 +46,7 @@ public class ShowRewardLeagueSprite : MonoBehaviour
             else
             {
                 // For the fight icon the image itself becomes a tinted sword; for other usages the
-                // separate sword is tinted, and that field is not null-checked here.
+                // separate sword, when set, is tinted.
                 if (spriteUsageTypes == SpriteUsageTypes.LeagueFightIcon)
                 {
                     image.sprite = PlayerDataManager.GetMainStory()
@@ -56,7 +56,10 @@ public class ShowRewardLeagueSprite : MonoBehaviour
                 else
                 {
                     image.sprite = PlayerDataManager.GetMainStory().GetSprite(spriteUsageTypes);
-                    sword.color = PlayerDataManager.GetColorPrevLeague();
+                    if (sword != null)
+                    {
+                        sword.color = PlayerDataManager.GetColorPrevLeague();
+                    }
                 }
             }
         }
