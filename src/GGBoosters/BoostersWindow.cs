@@ -92,13 +92,13 @@ namespace GGBoosters {
 		/// the arena bet and closes.
 		/// </summary>
 		public bool Back () {
-			if( _onCloseClick != null )
-				_onCloseClick();
 			if( BuyedBoosters.IsBuyed( BoostersTypes.attack ) || BuyedBoosters.IsBuyed( BoostersTypes.block ) ) {
 				if( !_closePanel.activeSelf ) {
 					_closePanel.SetActive( true );
 					return false;
 				} else {
+					if( _onCloseClick != null )
+						_onCloseClick();
                     ReturnGold();
                     if (MainMenuManager.Inst == null)
 						Destroy( gameObject );
@@ -106,6 +106,8 @@ namespace GGBoosters {
 					return MainMenuManager.Inst != null;
 				}
 			}
+			if( _onCloseClick != null )
+				_onCloseClick();
 			return MainMenuManager.Inst != null;
 		}
 
