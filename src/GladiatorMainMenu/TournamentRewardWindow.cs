@@ -221,7 +221,7 @@ namespace GladiatorMainMenu
         private void OnDestroy()
         {
             // Cancels any running tween so that no callback reaches destroyed elements.
-            LeanTween.cancel(gameObject, true);
+            LeanTween.cancel(gameObject);
         }  
     }
 }
