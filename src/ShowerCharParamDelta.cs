@@ -39,10 +39,12 @@ public class ShowerCharParamDelta : UnityEngine.MonoBehaviour
     private Color _minusColor = new Color(0.5f, 0, 0, 1);
     [SerializeField]
     private Color astrologuColor = new Color(0, 0, 0, 1);
+    private Color _statTextColor;
 
     void Start()
     {
         _data = GetComponentInParent<MainCharacteraramsDelta>();
+        _statTextColor = statText.color;
 
         // Bars start fully transparent until the first redraw.
         _current.color = new Color(0, 0, 0, 0);
@@ -73,6 +75,10 @@ public class ShowerCharParamDelta : UnityEngine.MonoBehaviour
                 {
                     statText.color = astrologuColor;
                 }
+                else
+                {
+                    statText.color = _statTextColor;
+                }
                 // Text shows the value times 10, truncated.
                 statText.text = ((int)(currentValue*10)).ToString();
                 maxValue = 16;
@@ -91,6 +97,10 @@ public class ShowerCharParamDelta : UnityEngine.MonoBehaviour
                 if (PlayerDataManager.GetBoosterProperty(BoosterType.Armor).Count > 0)
                 {
                     statText.color = astrologuColor;
+                }
+                else
+                {
+                    statText.color = _statTextColor;
                 }
                 statText.text = ((int)(currentValue * 10)).ToString();
                 maxValue = 9.5f;
