@@ -160,11 +160,17 @@ namespace GladiatorMainMenu {
             if (DisableBack)
                 return;
 
-            // Exit is offered only on the default screen, when the back button is hidden, and when
-            // no in-app shop or keyboard back button is active.
+            // Exit is offered only on the default screen, when the back and menu buttons are hidden,
+            // and when no in-app shop or keyboard back button is active. On a single root window,
+            // where the menu button shows, Escape goes back as that button does.
             if (Input.GetKeyDown(KeyCode.Escape) && !_backButton.activeSelf && InAppsManager.Instance == null && KeyboardBackButton.CurrentActiveBack == null) {
                 if(TournamentRewardWindow.instance != null) {
                     TournamentRewardWindow.instance.Back();
+                    return;
+                }
+
+                if (_menuButton.activeSelf) {
+                    ShowPrevWindow();
                     return;
                 }
 
