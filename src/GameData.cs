@@ -327,8 +327,9 @@ public class GameData
 
 		Debug.Log("[GameData] Saving game data...");
 		// FileMode.Create truncates the file before writing, so a failed write leaves a broken
-		// save.
-		using (Stream stream = new FileStream(Path.Combine(Application.persistentDataPath, _saveFileName), FileMode.Create, FileAccess.Write, FileShare.Read))
+		// save. The stream is unbuffered, so a write error such as a full disk is thrown inside
+		// the try below and not when the stream is closed.
+		using (Stream stream = new FileStream(Path.Combine(Application.persistentDataPath, _saveFileName), FileMode.Create, FileAccess.Write, FileShare.Read, 1))
 		{
 			try
 			{
@@ -336,11 +337,10 @@ public class GameData
 			}
 			catch(Exception ex)
 			{
-				// On a write error the in-memory data is replaced with a fresh GameData; this
-				// object is unchanged but no longer the shared instance.
+				// On a write error the in-memory data stays the shared instance; the player is told
+				// that the save failed.
 				if(ex is SerializationException || ex is EndOfStreamException || ex is IOException)
 				{
-					_instance = new GameData();
 					MessagesManager.ShowDialog(string.Empty, XLocalization.Get("errorSavingMessage"));
 				}
 				else

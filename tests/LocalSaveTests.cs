@@ -72,6 +72,23 @@ public class LocalSaveTests : GameTest
 	}
 
 	[Fact]
+	public void AFullDiskKeepsThePlayersDataAndSaysSo()
+	{
+		var data = GameData.GetGameData();
+		for (var i = 0; i < 11; i++)
+			data.AddPurchasedItem(RPGObjectsAsset.Instance.GetWeapon(i, WeaponType.Blade));
+		data.CurrentGold = 1234;
+		File.CreateSymbolicLink(SavePath, "/dev/full");
+
+		data.Save();
+
+		Assert.Same(data, GameData.GetGameData());
+		Assert.Equal(1234, GameData.GetGameData().CurrentGold);
+		Assert.Equal(12, GameData.GetGameData().GetPurchasedItems().Length);
+		Assert.NotNull(GameObject.Find(MessagesManager.DialogName));
+	}
+
+	[Fact]
 	public void TheOldTutorialKeyIsConvertedOnce()
 	{
 		GameData.GetGameData().Save();
