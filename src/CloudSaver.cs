@@ -92,7 +92,7 @@ public class CloudSaver
     {
         Action<PlayFab.ClientModels.LoginResult> OnSuccess = (PlayFab.ClientModels.LoginResult loginResult) =>
         {
-            PlayFabId = loginResult.PlayFabId;
+            PlayFabId = loginResult?.PlayFabId;
 
             onSuccess?.Invoke();
         };
@@ -209,8 +209,8 @@ public class CloudSaver
         switch (loginType)
         {
             // Never calls the backend: it resolves with the previous result and sets state to
-            // connected. On the first call that result is null, so PlayFabId reads null in
-            // ConnectToPlayfab.
+            // connected. On the first call that result is null, so ConnectToPlayfab sets PlayFabId
+            // to null.
             case CloudSaveType.DontCloudSave:
                 {
                     OnSuccess(lastLoginResult);

@@ -38,6 +38,19 @@ public class SignInTests : GameTest
 	}
 
 	[Fact]
+	public void AStartWithoutCloudSaveGoesOnAndPaysTheDatedGoldThatIsDue()
+	{
+		GameData.GetGameData().RewardsByDates.Add(new GameData.GoldRewardByDate(500, DateTime.Now.AddDays(-1)));
+
+		Build<CloudSaverInitializer>("Services").StartSaverInitializer(CloudSaveType.DontCloudSave);
+		EngineHost.RunFrames(5);
+
+		Assert.Null(CloudSaver.PlayFabId);
+		Assert.Equal(500, GameData.GetGameData().CurrentGold);
+		Assert.DoesNotContain(EngineHost.Errors, e => e.Contains("NullReference"));
+	}
+
+	[Fact]
 	public void ALoginThatNeverAnswersTimesOutAfterTenSeconds()
 	{
 		PlayFabStandIn.Unresponsive = true;
