@@ -26,6 +26,7 @@ public class CloudSaver
     private float nextConnectionTime = 0f;
 
     private float loginTimeOut = 10f;
+    private CloudSaveType? firstConnectType;
 
     private string displayName = string.Empty;
 
@@ -90,6 +91,8 @@ public class CloudSaver
 
     public void ConnectToPlayfab(CloudSaveType cloudSaveType, Action onSuccess, Action<System.Exception> onFail)
     {
+        if (firstConnectType == null)
+            firstConnectType = cloudSaveType;
         Action<PlayFab.ClientModels.LoginResult> OnSuccess = (PlayFab.ClientModels.LoginResult loginResult) =>
         {
             PlayFabId = loginResult?.PlayFabId;
@@ -144,9 +147,8 @@ public class CloudSaver
             }
 
             nextConnectionTime = Time.unscaledTime + connectionTimeOut;
-            // Reconnects always use the device id path, whatever type was used for the first
-            // connect.
-            ConnectToPlayfab(CloudSaveType.AndroidDeviceId, null, null);
+            // Reconnects use the type of the first connect, so they sign in to the same account.
+            ConnectToPlayfab(firstConnectType ?? CloudSaveType.AndroidDeviceId, null, null);
         }
     }
 

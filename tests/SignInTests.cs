@@ -51,6 +51,22 @@ public class SignInTests : GameTest
 	}
 
 	[Fact]
+	public void AReconnectAfterAFailedTestLoginSignsInTheSameWay()
+	{
+		EngineHost.SetInternet(false);
+		Build<CloudSaverInitializer>("Services").StartSaverInitializer(CloudSaveType.TestEditorId);
+		EngineHost.RunFrames(3);
+		EngineHost.SetInternet(true);
+
+		Assert.False(CloudSaver.Instance.IsConnectedToPlayfab);
+		EngineHost.RunFrames(3);
+
+		Assert.True(CloudSaver.Instance.IsConnectedToPlayfab);
+		Assert.Equal(PlayFabStandIn.FindByCustomId(SystemInfo.deviceUniqueIdentifier), CloudSaver.PlayFabId);
+		Assert.Null(Me);
+	}
+
+	[Fact]
 	public void ALoginThatNeverAnswersTimesOutAfterTenSeconds()
 	{
 		PlayFabStandIn.Unresponsive = true;
