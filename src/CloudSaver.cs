@@ -483,13 +483,13 @@ public class CloudSaver
         var request = new GetTitleDataRequest();
         PlayFabClientAPI.GetTitleData(request, (result) =>
         {
-            // With null data onFinished never runs, so callers waiting on it do not continue.
+            // With null data the adapter is skipped, and onFinished runs either way.
             if (result.Data != null)
             {
                 _adapter.OnAppDataLoaded(result.Data);
-                onFinished?.Invoke();
             }
             else Debug.Log("Title data is null.");
+            onFinished?.Invoke();
         },
         (error) => {
             onFinished?.Invoke();
