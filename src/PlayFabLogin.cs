@@ -20,8 +20,6 @@ public class PlayFabLogin : MonoBehaviour
 
     private const string TournamentDataKey = "accountModel";
 
-    private List<TournamentProgress> listEnemy;
-
     private static DateTime lastServerDateTime;
 
     [SerializeField] private int daysOffset;
@@ -206,7 +204,10 @@ public class PlayFabLogin : MonoBehaviour
                 // rivals unchanged.
                 if (result.Leaderboard.Count == 6)
                 {
-                    listEnemy = new List<TournamentProgress>();
+                    // Each request fills a list of its own, so the replies of an earlier request
+                    // never mix into it.
+                    List<TournamentProgress> listEnemy = new List<TournamentProgress>();
+                    int replies = 0;
                     foreach (var variableStat in result.Leaderboard)
                     {
                         // The player's own entry is skipped, so it does not become a rival.
@@ -226,8 +227,10 @@ public class PlayFabLogin : MonoBehaviour
                             PlayFabClientAPI.GetUserData(requestUserData,
                                 (GetUserDataResult resultEntry) =>
                                 {
+                                    replies++;
                                     // Rivals with no saved data, or data that decompresses to
-                                    // empty, are skipped and never count toward the five.
+                                    // empty, are skipped; GetCurrentTournamentEnemy makes the
+                                    // list up to five.
                                     if (resultEntry.Data.ContainsKey(TournamentDataKey))
                                     {
                                         string decryptString =
@@ -262,13 +265,13 @@ public class PlayFabLogin : MonoBehaviour
                                             }
 
                                             listEnemy.Add(progress);
-                                            // Replies come in any order, and the list is handed
-                                            // over when its count reaches five.
-                                            if (listEnemy.Count == 5)
-                                            {
-                                                PlayerDataManager.SetEnemyTournamentUser(listEnemy);
-                                            }
                                         }
+                                    }
+                                    // Replies come in any order, and the list is handed over
+                                    // once all five have answered.
+                                    if (replies == 5)
+                                    {
+                                        PlayerDataManager.SetEnemyTournamentUser(listEnemy);
                                     }
                                 },
                                 null);

@@ -112,5 +112,35 @@ public class SignInTests : GameTest
 		PlayerDataManager.GetCurrentTournamentEnemy(r => rivals = r);
 		Assert.Equal(Enumerable.Range(0, 5).Select(i => "Rival " + i).OrderBy(n => n), rivals.Select(r => r.DisplayName).OrderBy(n => n));
 		Assert.All(rivals, r => Assert.Equal(5001, r.CharacterProfile.Id));
+
+		// The data changes twice before the rivals' replies come.
+		PlayerDataManager.SaveProgress();
+		PlayerDataManager.SaveProgress();
+		EngineHost.RunFrames(10);
+		PlayerDataManager.GetCurrentTournamentEnemy(r => rivals = r);
+		Assert.Equal(Enumerable.Range(0, 5).Select(i => "Rival " + i).OrderBy(n => n), rivals.Select(r => r.DisplayName).OrderBy(n => n));
+	}
+
+	[Fact]
+	public void ARivalWithoutSavedDataLeavesThePlaceToADefaultFighter()
+	{
+		var board = PlayerDataManager.GetProfileTournament().TournamentSettingsModel.LeaderBoardName;
+		for (var i = 0; i < 5; i++)
+		{
+			var rival = PlayFabStandIn.CreateAccount("rival-" + i, "Rival " + i);
+			PlayFabStandIn.SetStatistic(rival, board, 10 + i);
+			if (i > 0)
+				PlayFabStandIn.SetUserData(rival, GameDataCloudSaverAdapter.AccountKey, PlayerDataManager.CompressString(JsonUtility.ToJson(new AccountModel())), PlayFab.ClientModels.UserDataPermission.Public);
+		}
+		PlayFabStandIn.SetStatistic(PlayFabStandIn.CreateAccount(SystemInfo.deviceUniqueIdentifier), board, 12);
+
+		SignIn();
+		EngineHost.RunFrames(10);
+
+		var rivals = new System.Collections.Generic.List<TournamentProgress>();
+		PlayerDataManager.GetCurrentTournamentEnemy(r => rivals = r);
+		Assert.Equal(5, rivals.Count);
+		Assert.Equal(Enumerable.Range(1, 4).Select(i => "Rival " + i), rivals.Take(4).Select(r => r.DisplayName).OrderBy(n => n));
+		Assert.StartsWith("Gladiator#", rivals[4].DisplayName);
 	}
 }
