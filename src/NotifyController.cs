@@ -157,7 +157,7 @@ public class NotifyController : MonoBehaviour
     void SetNotification(NotificationType notificationType, int delay)
     {
         // Removing the old entry first keeps one entry per type. The delay is in seconds, e.g.
-        // 3600 fires in one hour.
+        // 3600 fires in one hour. It is saved at once, so a reload on focus keeps it.
         CancelNotification(notificationType);
         var runtimeNotification = new RuntimeNotification
         {
@@ -165,6 +165,7 @@ public class NotifyController : MonoBehaviour
             DateTimeNotification = DateTime.Now.AddSeconds(delay)
         };
         listNotification.Add(runtimeNotification);
+        SaveNotication();
     }
 
     public static void CancelNotificationStatic(NotificationType notificationType)
@@ -174,12 +175,14 @@ public class NotifyController : MonoBehaviour
 
     void CancelNotification(NotificationType notificationType)
     {
-        // Matches are copied first because removing from a list while enumerating it throws.
+        // Matches are copied first because removing from a list while enumerating it throws. The
+        // saved time goes too, so a reload does not bring the reminder back.
         List<RuntimeNotification> listNotifyBase = listNotification.FindAll((RuntimeNotification notificationBase) => notificationBase.TypeId == notificationType);
         foreach (RuntimeNotification notification in listNotifyBase)
         {
             listNotification.Remove(notification);
         }
+        PlayerPrefs.DeleteKey(string.Format("TimeNotify_{0}", notificationType));
     }
 
     public static RuntimeNotification GetNotificationStatic(NotificationType notificationType)

@@ -39,4 +39,33 @@ public class ReminderTests : GameTest
 		EngineHost.SetPaused(true);
 		Assert.Equal((int)NotificationType.starterPackInApp, Assert.Single(LocalNotification.Scheduled).Id);
 	}
+
+	[Fact]
+	public void AReminderOutlivesAFocusLossWithoutAPauseAndOnceCancelledDoesNotComeBack()
+	{
+		NotifyController.SetNotificationStatic(NotificationType.starterPackInApp, 3600);
+		EngineHost.RunFrame();
+
+		// A system dialog takes the focus and gives it back.
+		EngineHost.SetFocus(false);
+		EngineHost.SetFocus(true);
+		Assert.NotNull(NotifyController.GetNotificationStatic(NotificationType.starterPackInApp));
+		EngineHost.SetPaused(true);
+		Assert.Equal((int)NotificationType.starterPackInApp, Assert.Single(LocalNotification.Scheduled).Id);
+
+		EngineHost.SetPaused(false);
+		EngineHost.SetFocus(true);
+		NotifyController.CancelNotificationStatic(NotificationType.starterPackInApp);
+		EngineHost.SetFocus(false);
+		EngineHost.SetFocus(true);
+		Assert.Null(NotifyController.GetNotificationStatic(NotificationType.starterPackInApp));
+		EngineHost.SetPaused(true);
+		Assert.Empty(LocalNotification.Scheduled);
+
+		Restart();
+		LoadingScene.Build();
+		EngineHost.RunFrame();
+		EngineHost.SetPaused(true);
+		Assert.Empty(LocalNotification.Scheduled);
+	}
 }
