@@ -31,12 +31,14 @@ public class NewVersionGame : MonoBehaviour
 
     private void CheckNewVersion()
     {
-        // The flag is never cleared here, so the dialog is offered again on every poll.
+        // The flag stays set, and the poll stops once the dialog is shown, so it is offered once
+        // each time this object starts.
         if (IsNewVersion)
         {
             MessagesManager.ShowDialog(XLocalization.Get(""), XLocalization.Get("update@description"),
                 XLocalization.Get("purchaseOkeyButton"),
                 () => { Application.OpenURL("https://play.google.com/store/apps/details?id=com.prilatix.gg"); });
+            CancelInvoke("CheckNewVersion");
         }
     }
 

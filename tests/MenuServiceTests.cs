@@ -69,8 +69,12 @@ public class MenuServiceTests : GameTest
 
 		var dialog = GameObject.Find(MessagesManager.DialogName);
 		Assert.Equal("A new version of the game is available. Update now?", dialog.transform.Find("Text").GetComponent<Text>().text);
+		EngineHost.RunSeconds(3f);
+		Assert.Single(Object.FindObjectsOfType<Canvas>(), c => c.name == MessagesManager.DialogName);
 		EngineHost.Click(dialog.transform.Find("Ok").gameObject);
 		Assert.Contains(EngineHost.OpenedUrls, u => u.StartsWith("https://play.google.com/"));
+		EngineHost.RunSeconds(3f);
+		Assert.Null(GameObject.Find(MessagesManager.DialogName));
 	}
 
 	[Fact]
