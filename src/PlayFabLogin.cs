@@ -274,12 +274,12 @@ public class PlayFabLogin : MonoBehaviour
                                         PlayerDataManager.SetEnemyTournamentUser(listEnemy);
                                     }
                                 },
-                                null);
+                                error => Debug.LogError(string.Format("[PlayFabLogin] Taking a rival's data failed with error {0}", error.ErrorMessage)));
                         }
                     }
                 }
             },
-            error => { });
+            error => Debug.LogError(string.Format("[PlayFabLogin] Taking the rivals' leaderboard failed with error {0}", error.ErrorMessage)));
     }
 
     void OnGetTimeFailed(PlayFabError error)
