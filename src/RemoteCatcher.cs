@@ -56,6 +56,7 @@ public class RemoteCatcher : MonoBehaviour
     void OnPfFail(PlayFabError error)
     {
 	    Debug.Log("PlayFab: api error: " + error.GenerateErrorReport());
+	    LastPushToken = string.Empty;
     }
 
 	public void Start()
@@ -103,8 +104,8 @@ public class RemoteCatcher : MonoBehaviour
             return;
         }
 
-        // The token is stored before the request completes, so a failed registration is not
-        // retried for this token.
+        // The token is stored before the request completes; a failed registration clears it, so
+        // the token is sent again when it next arrives.
         LastPushToken = pushToken;
 
         var request = new AndroidDevicePushNotificationRegistrationRequest 
