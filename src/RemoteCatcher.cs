@@ -72,6 +72,13 @@ public class RemoteCatcher : MonoBehaviour
 		}
 	}
 
+    // The events are static, so a catcher left behind by the main menu would still be called.
+    private void OnDestroy()
+    {
+        FirebaseMessaging.TokenReceived -= this.OnTokenReceived;
+        FirebaseMessaging.MessageReceived -= this.OnMessageReceived;
+    }
+
     private void RegisterForPush()
     {
         // Without an FCM token there is nothing to register; OnTokenReceived calls this again once

@@ -61,6 +61,20 @@ public class MenuServiceTests : GameTest
 	}
 
 	[Fact]
+	public void APushMessageAfterTheMenuIsGoneIsLeftAlone()
+	{
+		SignedInMenu();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Arena1");
+		EngineHost.RunFrame();
+
+		FirebaseMessaging.HostRaiseMessage(new Dictionary<string, string> { { "screen", "arena" } });
+		FirebaseMessaging.HostRaiseToken("token-3");
+		EngineHost.RunSeconds(2f);
+
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
 	public void ANewerStoreVersionAsksToUpdate()
 	{
 		PlayFabStandIn.SetTitleData(GameDataCloudSaverAdapter.VersionKey, "1.1");
