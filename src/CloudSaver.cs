@@ -26,6 +26,7 @@ public class CloudSaver
     private float nextConnectionTime = 0f;
 
     private float loginTimeOut = 10f;
+    private CloudSaveType? firstConnectType;
 
     private string displayName = string.Empty;
 
@@ -90,9 +91,11 @@ public class CloudSaver
 
     public void ConnectToPlayfab(CloudSaveType cloudSaveType, Action onSuccess, Action<System.Exception> onFail)
     {
+        if (firstConnectType == null)
+            firstConnectType = cloudSaveType;
         Action<PlayFab.ClientModels.LoginResult> OnSuccess = (PlayFab.ClientModels.LoginResult loginResult) =>
         {
-            PlayFabId = loginResult.PlayFabId;
+            PlayFabId = loginResult?.PlayFabId;
 
             onSuccess?.Invoke();
         };
@@ -144,9 +147,8 @@ public class CloudSaver
             }
 
             nextConnectionTime = Time.unscaledTime + connectionTimeOut;
-            // Reconnects always use the device id path, whatever type was used for the first
-            // connect.
-            ConnectToPlayfab(CloudSaveType.AndroidDeviceId, null, null);
+            // Reconnects use the type of the first connect, so they sign in to the same account.
+            ConnectToPlayfab(firstConnectType ?? CloudSaveType.AndroidDeviceId, null, null);
         }
     }
 
@@ -209,8 +211,8 @@ public class CloudSaver
         switch (loginType)
         {
             // Never calls the backend: it resolves with the previous result and sets state to
-            // connected. On the first call that result is null, so PlayFabId reads null in
-            // ConnectToPlayfab.
+            // connected. On the first call that result is null, so ConnectToPlayfab sets PlayFabId
+            // to null.
             case CloudSaveType.DontCloudSave:
                 {
                     OnSuccess(lastLoginResult);
@@ -481,13 +483,13 @@ public class CloudSaver
         var request = new GetTitleDataRequest();
         PlayFabClientAPI.GetTitleData(request, (result) =>
         {
-            // With null data onFinished never runs, so callers waiting on it do not continue.
+            // With null data the adapter is skipped, and onFinished runs either way.
             if (result.Data != null)
             {
                 _adapter.OnAppDataLoaded(result.Data);
-                onFinished?.Invoke();
             }
             else Debug.Log("Title data is null.");
+            onFinished?.Invoke();
         },
         (error) => {
             onFinished?.Invoke();

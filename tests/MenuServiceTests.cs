@@ -61,6 +61,20 @@ public class MenuServiceTests : GameTest
 	}
 
 	[Fact]
+	public void APushMessageAfterTheMenuIsGoneIsLeftAlone()
+	{
+		SignedInMenu();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Arena1");
+		EngineHost.RunFrame();
+
+		FirebaseMessaging.HostRaiseMessage(new Dictionary<string, string> { { "screen", "arena" } });
+		FirebaseMessaging.HostRaiseToken("token-3");
+		EngineHost.RunSeconds(2f);
+
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
 	public void ANewerStoreVersionAsksToUpdate()
 	{
 		PlayFabStandIn.SetTitleData(GameDataCloudSaverAdapter.VersionKey, "1.1");
@@ -69,8 +83,12 @@ public class MenuServiceTests : GameTest
 
 		var dialog = GameObject.Find(MessagesManager.DialogName);
 		Assert.Equal("A new version of the game is available. Update now?", dialog.transform.Find("Text").GetComponent<Text>().text);
+		EngineHost.RunSeconds(3f);
+		Assert.Single(Object.FindObjectsOfType<Canvas>(), c => c.name == MessagesManager.DialogName);
 		EngineHost.Click(dialog.transform.Find("Ok").gameObject);
 		Assert.Contains(EngineHost.OpenedUrls, u => u.StartsWith("https://play.google.com/"));
+		EngineHost.RunSeconds(3f);
+		Assert.Null(GameObject.Find(MessagesManager.DialogName));
 	}
 
 	[Fact]
