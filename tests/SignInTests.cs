@@ -96,20 +96,7 @@ public class SignInTests : GameTest
 	[Fact]
 	public void TheTournamentRivalsAreLoadedFromTheLeaderboard()
 	{
-		var board = PlayerDataManager.GetProfileTournament().TournamentSettingsModel.LeaderBoardName;
-		for (var i = 0; i < 5; i++)
-		{
-			var rival = PlayFabStandIn.CreateAccount("rival-" + i, "Rival " + i);
-			PlayFabStandIn.SetStatistic(rival, board, 10 + i);
-			PlayFabStandIn.SetUserData(rival, GameDataCloudSaverAdapter.AccountKey, PlayerDataManager.CompressString(JsonUtility.ToJson(new AccountModel())), PlayFab.ClientModels.UserDataPermission.Public);
-		}
-		PlayFabStandIn.SetStatistic(PlayFabStandIn.CreateAccount(SystemInfo.deviceUniqueIdentifier), board, 12);
-
-		SignIn();
-		EngineHost.RunFrames(10);
-
-		var rivals = new System.Collections.Generic.List<TournamentProgress>();
-		PlayerDataManager.GetCurrentTournamentEnemy(r => rivals = r);
+		var rivals = SignInAmongRivals(0);
 		Assert.Equal(Enumerable.Range(0, 5).Select(i => "Rival " + i).OrderBy(n => n), rivals.Select(r => r.DisplayName).OrderBy(n => n));
 		Assert.All(rivals, r => Assert.Equal(5001, r.CharacterProfile.Id));
 
@@ -124,12 +111,22 @@ public class SignInTests : GameTest
 	[Fact]
 	public void ARivalWithoutSavedDataLeavesThePlaceToADefaultFighter()
 	{
+		var rivals = SignInAmongRivals(1);
+		Assert.Equal(5, rivals.Count);
+		Assert.Equal(Enumerable.Range(1, 4).Select(i => "Rival " + i), rivals.Take(4).Select(r => r.DisplayName).OrderBy(n => n));
+		Assert.StartsWith("Gladiator#", rivals[4].DisplayName);
+	}
+
+	// Five rivals around the player on the tournament's board; those from firstWithData on have
+	// saved tournament data. Returns the rivals the game loaded after signing in.
+	private System.Collections.Generic.List<TournamentProgress> SignInAmongRivals(int firstWithData)
+	{
 		var board = PlayerDataManager.GetProfileTournament().TournamentSettingsModel.LeaderBoardName;
 		for (var i = 0; i < 5; i++)
 		{
 			var rival = PlayFabStandIn.CreateAccount("rival-" + i, "Rival " + i);
 			PlayFabStandIn.SetStatistic(rival, board, 10 + i);
-			if (i > 0)
+			if (i >= firstWithData)
 				PlayFabStandIn.SetUserData(rival, GameDataCloudSaverAdapter.AccountKey, PlayerDataManager.CompressString(JsonUtility.ToJson(new AccountModel())), PlayFab.ClientModels.UserDataPermission.Public);
 		}
 		PlayFabStandIn.SetStatistic(PlayFabStandIn.CreateAccount(SystemInfo.deviceUniqueIdentifier), board, 12);
@@ -139,8 +136,6 @@ public class SignInTests : GameTest
 
 		var rivals = new System.Collections.Generic.List<TournamentProgress>();
 		PlayerDataManager.GetCurrentTournamentEnemy(r => rivals = r);
-		Assert.Equal(5, rivals.Count);
-		Assert.Equal(Enumerable.Range(1, 4).Select(i => "Rival " + i), rivals.Take(4).Select(r => r.DisplayName).OrderBy(n => n));
-		Assert.StartsWith("Gladiator#", rivals[4].DisplayName);
+		return rivals;
 	}
 }
