@@ -168,13 +168,19 @@ public class TutorialTests : BattleTest
 		Assert.False(PlayerDataManager.IsCompletedTutorial(9000));
 	}
 
-	[Fact]
-	public void InTheLastTutorialFightTheOpponentComesUpToAPlayerWhoWaits()
+	// The first two tutorial fights done, the next fight is the last one's.
+	private static void StartTheLastTutorialFight()
 	{
 		PlayerDataManager.SetCompeletedTutorial(9000, true);
 		PlayerDataManager.SetCompeletedTutorial(9001, true);
 		StaticBattleGenerator.Start(new BattleTutorial(-1));
 		EngineHost.RunFrames(2);
+	}
+
+	[Fact]
+	public void InTheLastTutorialFightTheOpponentComesUpToAPlayerWhoWaits()
+	{
+		StartTheLastTutorialFight();
 		Assert.StartsWith("Your opponent", Message);
 
 		Assert.True(EngineHost.RunUntil(() => Message.StartsWith("Swipe"), 30 * 20));
@@ -183,10 +189,7 @@ public class TutorialTests : BattleTest
 	[Fact]
 	public void TheLastTutorialFightTeachesDodgeAndHeavyBlowAndMarksTheTutorialDone()
 	{
-		PlayerDataManager.SetCompeletedTutorial(9000, true);
-		PlayerDataManager.SetCompeletedTutorial(9001, true);
-		StaticBattleGenerator.Start(new BattleTutorial(-1));
-		EngineHost.RunFrames(2);
+		StartTheLastTutorialFight();
 		Assert.Equal(9002, Arena.Tutorial.TutorialProfile.Id);
 		var trigger = Arena.AttackButton.GetComponent<EventTrigger>();
 		var entries = trigger.triggers.ToList();
